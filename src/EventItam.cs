@@ -211,7 +211,7 @@ public class EventItam : MonoBehaviour
             System.Action method = () =>
             {
                 ViewManager.Instance().ShowChildView("Lobby", "Store");
-                ViewManager.Instance().GetChidVView("Store").OnUpdate((int)EventType.Open, null);
+                ViewManager.Instance().GetChidVView("Store").OnUpdate((int)ViewManager.LobbyUpdateFlag.STORE_ENTER_COIN, null);
             };
             ViewManager.Instance().ShowLoading(false);
             ViewManager.Instance()
@@ -244,8 +244,8 @@ public class EventItam : MonoBehaviour
                   .ShowMessagePopup(MessageTitleType.STORE,
                                     MessageButtonType.OK,
                                     StringTable.PURCHASE_BUY_COMPLETE_MESSAGE);
-            ViewManager.Instance().GetParentView().OnUpdate((int)(EventType.Store), new object[1]);
-            ViewManager.Instance().GetParentView().OnUpdate((int)(EventType.UpdateStampMark), new object[1]);
+            ViewManager.Instance().GetParentView().OnUpdate((int)(ViewManager.LobbyUpdateFlag.ITEM), new object[1]);
+            ViewManager.Instance().GetParentView().OnUpdate((int)(ViewManager.LobbyUpdateFlag.NEWEVENT_ACTIVE), new object[1]);
             mLobbyRoomView.RefreshEventList();
             SoundManager.Instance.PlayFX(SoundData.FX_LOBBY_STORE_PAY);
             GoogleAnalytics.instance().TrackEvent("엔트리", string.Empty, stampTableData.name + " 스템프구매", 0);

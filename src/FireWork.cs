@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Data;
 
 public class FireWork : MonoBehaviour {
 	 UISpriteAnimation[] mFires;

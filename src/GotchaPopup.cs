@@ -104,7 +104,7 @@ public class GotchaPopup : MonoBehaviour
 		
 		this.transform.FindChild ("frame/button_open").gameObject.SetActive (false);
 
-		LobbyView lobbyView = ViewManager.Instance ().GetParentView ();
+		LobbyView lobbyView = ViewManager.Instance ().GetParentView () as LobbyView;
 		StoreView storeView = ViewManager.Instance ().GetChidVView ("Store").GetComponent<StoreView> ();
 		
 		lobbyView.OnUpdate (1);
@@ -122,7 +122,7 @@ public class GotchaPopup : MonoBehaviour
 			SoundManager.Instance.m_PlayBGM.volume = mBgmVolume;
 		}
 
-		LobbyView lobbyView = ViewManager.Instance ().GetParentView ();
+		LobbyView lobbyView = ViewManager.Instance ().GetParentView () as LobbyView;
 		lobbyView.OnUpdate (16, true);
 	}
 
@@ -200,7 +200,7 @@ public class GotchaPopup : MonoBehaviour
 					reward.GetComponent<Animation> ().Play ("Gptcja_Reward_Show");
 				}
 			}
-			LobbyView lobbyView = ViewManager.Instance ().GetParentView ();
+			LobbyView lobbyView = ViewManager.Instance ().GetParentView () as LobbyView;
 			StoreView storeView = ViewManager.Instance ().GetChidVView ("Store").GetComponent<StoreView> ();
 			
 			lobbyView.OnUpdate (16, false);
@@ -234,7 +234,7 @@ public class GotchaPopup : MonoBehaviour
 
 		ViewManager.Instance().ShowLoading (false);
 
-		LobbyView lobbyView = ViewManager.Instance ().GetParentView ();
+		LobbyView lobbyView = ViewManager.Instance ().GetParentView () as LobbyView;
 
 		lobbyView.OnUpdate (1);
 
@@ -357,7 +357,7 @@ public class GotchaPopup : MonoBehaviour
 		// 코인 차감
 		UserData.Instance.mCoin -= 300L;
 
-		LobbyView lobbyView = ViewManager.Instance ().GetParentView ();
+		LobbyView lobbyView = ViewManager.Instance ().GetParentView () as LobbyView;
 
 		lobbyView.OnUpdate (1);
 
@@ -535,7 +535,7 @@ public class GotchaPopup : MonoBehaviour
 	{
 		SoundManager.Instance.PlayFX (SoundData.FX_COMMON_DEFAULT_CLICK);
 
-		LobbyView 		lobbyView 	= ViewManager.Instance ().GetParentView ();
+		LobbyView 		lobbyView 	= ViewManager.Instance ().GetParentView () as LobbyView;
 		StoreView		storeView	= ViewManager.Instance ().GetChidVView ("Store").GetComponent<StoreView> ();
 
 		lobbyView.OnUpdate (1);

@@ -238,7 +238,7 @@ public class LoginView : ViewBase, ViewEventHandler.IViewEventListener
 			}
 			else if (version.Minor > appVersion.Minor)
 			{
-				ViewManager.Instance().ShowMessagePopup(MessageTitleType.NOTICE, MessageButtonType.OK_CANCEL, StringTable.UPGRADE_VERSION_MAJOR_MESSAGE);
+				ViewManager.Instance().ShowMessagePopup(MessageTitleType.NOTICE, MessageButtonType.OK_CANCEL, StringTable.UPGRADE_VERSION_MINOR_MESSAGE);
 				ViewManager.Instance().SetMethod(delegate
 				{
 					this.GoMarket();
@@ -346,7 +346,11 @@ public class LoginView : ViewBase, ViewEventHandler.IViewEventListener
 	private void OnServerRequestGameSubsetInfo(JSONNode root)
 	{
 		GameData.GameInfo.SECURE_KEY = root[ResponseJsonKeys.LIST][ResponseJsonKeys.SECURE_KEY].Value;
+		GameData.GameInfo.BSERVER_IP = root[ResponseJsonKeys.LIST][ResponseJsonKeys.BSERVER_IP].Value;
 		JSONArray asArray = root[ResponseJsonKeys.LIST][ResponseJsonKeys.FREE_CHARGE].AsArray;
+		this.mGameDataHandler.mInGameInfo.mT = asArray[0].AsInt;
+		this.mGameDataHandler.mInGameInfo.mW = asArray[1].AsInt;
+		this.mGameDataHandler.mInGameInfo.mO = asArray[2].AsInt;
 		// The verify field is optional; when it is present, any value other than 1 quits the app.
 		if (root[ResponseJsonKeys.LIST]["verify"] != null)
 		{

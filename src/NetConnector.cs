@@ -596,7 +596,7 @@ public class NetConnector : MonoBehaviour
 		{
             case (ushort)CJ_PROTOCOL.C2S_QUICK_JOIN:
             case (ushort)CJ_PROTOCOL.C2S_MAKE_ROOM:
-            case (ushort)CJ_PROTOCOL.C2S_JOIN_ROOM:
+            case (ushort)CJ_PROTOCOL.C2S_FIND_ROOM:
             case (ushort)CJ_PROTOCOL.C2S_LEAVE_ROOM:
             case (ushort)CJ_PROTOCOL.C2S_READY_GAME:
             case (ushort)CJ_PROTOCOL.C2S_SLOTCHANGE:
@@ -635,9 +635,9 @@ public class NetConnector : MonoBehaviour
             case (ushort)CJ_PROTOCOL.C2S_LOGIN:                 { if ( usS2CProtocol == (ushort)CJ_PROTOCOL.S2C_LOGIN ) bMatch = true; }        break;
             case (ushort)CJ_PROTOCOL.C2S_QUICK_JOIN:            { if ( usS2CProtocol == (ushort)CJ_PROTOCOL.S2C_MAKE_ROOM || usS2CProtocol == (ushort)CJ_PROTOCOL.S2C_QUICK_JOIN ) bMatch = true; }     break;
             case (ushort)CJ_PROTOCOL.C2S_MAKE_ROOM:             { if ( usS2CProtocol == (ushort)CJ_PROTOCOL.S2C_MAKE_ROOM ) bMatch = true; }   break;
-            case (ushort)CJ_PROTOCOL.C2S_JOIN_ROOM:             { if ( usS2CProtocol == (ushort)CJ_PROTOCOL.S2C_QUICK_JOIN ) bMatch = true; }   break;
+            case (ushort)CJ_PROTOCOL.C2S_FIND_ROOM:             { if ( usS2CProtocol == (ushort)CJ_PROTOCOL.S2C_QUICK_JOIN ) bMatch = true; }   break;
             case (ushort)CJ_PROTOCOL.C2S_LEAVE_ROOM:            { if ( usS2CProtocol == (ushort)CJ_PROTOCOL.S2C_LEAVE_ROOM ) bMatch = true; }  break;
-            case (ushort)CJ_PROTOCOL.C2S_READY_GAME:            { if ( usS2CProtocol == (ushort)CJ_PROTOCOL.S2C_END_WAIT_ROOM ) bMatch = true; }  break;
+            case (ushort)CJ_PROTOCOL.C2S_READY_GAME:            { if ( usS2CProtocol == (ushort)CJ_PROTOCOL.S2C_START_GAME ) bMatch = true; }  break;
             case (ushort)CJ_PROTOCOL.C2S_SLOTCHANGE:            { if ( usS2CProtocol == (ushort)CJ_PROTOCOL.S2C_SLOTCHANGE ) bMatch = true; }    break;
 		}
 

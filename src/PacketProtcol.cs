@@ -4,7 +4,7 @@ using UnityEngine;
 /// Message codes; C2S is sent by the client and S2C by the server. Every value must stay unique
 /// across all regions.
 /// </summary>
-static class PacketProtcol {
+static class CJ_PROTOCOL {
 
 	#region System
 	

@@ -239,7 +239,7 @@ public class PlayDocument : DocumentBase
                 mResultCoin *= 2;
             }
 
-            GameData.StampTableData StampData = MgrTable.GetValue<GameData.StampTableData>("index", UserData.Instance.CurrentStampIndex.ToString());
+            StampTableData StampData = MgrTable.GetValue<StampTableData>("index", UserData.Instance.CurrentStampIndex.ToString());
 
             for (int i = 0; i < StampData.activeTypeArray.Length; ++i)
             {
@@ -271,7 +271,7 @@ public class PlayDocument : DocumentBase
                 mResultCoin += (long)ConsolationCoin / 7;
             }
 
-            GameData.StampTableData StampData = MgrTable.GetValue<GameData.StampTableData>("index", UserData.Instance.CurrentStampIndex.ToString());
+            StampTableData StampData = MgrTable.GetValue<StampTableData>("index", UserData.Instance.CurrentStampIndex.ToString());
 
             for (int i = 0; i < StampData.activeTypeArray.Length; ++i)
             {

@@ -2,13 +2,6 @@ using System;
 
 using UnityEngine;
 
-using PL_FUNC;
-using PL_DATA;
-using PL_CONST;
-using PL_VALID;
-
-using PL_GLFC;
-
 class PlayInfo : ViewBase
 {
 	private UISprite mProgress;

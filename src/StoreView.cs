@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Constants.GameDefines;
+using static Constants.GameDefines;
 
 public class StoreView : ViewBase
 {
@@ -459,7 +459,7 @@ public class StoreView : ViewBase
 				StartTweenTextScaleAnimation(mSelectGo);
 				countLabel.text = count.ToString();
 				mSelectGo = null;
-				ViewManager.Instance().GetParentView().OnUpdate((int)InGameCommon.UpdateFlag.RESET_COIN, new object[]{count});
+				ViewManager.Instance().GetParentView().OnUpdate((int)ViewManager.LobbyUpdateFlag.ITEM, new object[]{count});
 				UpdatePlayItemList();
 				ViewManager.Instance().ShowMessagePopup(MessageTitleType.STORE, MessageButtonType.OK, StringTable.PURCHASE_BUY_COMPLETE_MESSAGE);
 				SoundManager.Instance.PlayFX(SoundData.FX_LOBBY_STORE_PAY);
@@ -479,7 +479,7 @@ public class StoreView : ViewBase
 		{
 			mSelectGo = null;
 			ViewManager.Instance().ShowLoading(false);
-			ViewManager.Instance().GetParentView().OnUpdate((int)InGameCommon.UpdateFlag.RESET_COIN, new object[1]);
+			ViewManager.Instance().GetParentView().OnUpdate((int)ViewManager.LobbyUpdateFlag.ITEM, new object[1]);
 			ViewManager.Instance().ShowMessagePopup(MessageTitleType.STORE, MessageButtonType.OK_CANCEL, StringTable.NOT_ENOUGH_COIN_MESSAGE);
 			ViewManager.Instance().SetMethod(OnConfirmNoEnoughCoinMessage, OnCancelSelectListItem);
 		}
@@ -670,7 +670,7 @@ public class StoreView : ViewBase
 	{
 		System.Action postSnsCallback = ()=> { 
 			ViewManager.Instance().ShowLoading(false);
-			ViewManager.Instance().GetParentView().OnUpdate((int)InGameCommon.UpdateFlag.RESET_COIN, new object[]{UserData.Instance.mCoin + addCoin});
+			ViewManager.Instance().GetParentView().OnUpdate((int)ViewManager.LobbyUpdateFlag.ITEM, new object[]{UserData.Instance.mCoin + addCoin});
 			ViewManager.Instance().ShowMessagePopup(MessageTitleType.STORE, MessageButtonType.OK, StringTable.PURCHASE_BUY_COMPLETE_MESSAGE);
 			SoundManager.Instance.PlayFX(SoundData.FX_LOBBY_STORE_PAY);
 		}; 
@@ -786,7 +786,7 @@ public class StoreView : ViewBase
 	{
 		System.Action postSnsCallback = ()=>{ 
 			ViewManager.Instance().ShowLoading(false);
-			ViewManager.Instance().GetParentView().OnUpdate((int)InGameCommon.UpdateFlag.RESET_COIN, new object[]{UserData.Instance.mTicket});
+			ViewManager.Instance().GetParentView().OnUpdate((int)ViewManager.LobbyUpdateFlag.ITEM, new object[]{UserData.Instance.mTicket});
 			ViewManager.Instance().ShowMessagePopup(MessageTitleType.STORE, MessageButtonType.OK, StringTable.PURCHASE_BUY_COMPLETE_MESSAGE);
 			SoundManager.Instance.PlayFX(SoundData.FX_LOBBY_STORE_PAY);
 		}; 
@@ -805,25 +805,25 @@ public class StoreView : ViewBase
     {
         switch ( flag )
         {
-            case (int)InGameCommon.UpdateFlag.GOTO_TICKET:
+            case (int)ViewManager.LobbyUpdateFlag.STORE_ENTER_TICKET:
             {
                 SetTabPannelToggleState(4);
             }
             break;
 
-            case (int)InGameCommon.UpdateFlag.GOTO_COIN:
+            case (int)ViewManager.LobbyUpdateFlag.STORE_ENTER_COIN:
             {
                 SetTabPannelToggleState(3);
             }
             break;
 
-            case (int)InGameCommon.UpdateFlag.GOTO_STAMP:
+            case (int)ViewManager.LobbyUpdateFlag.STORE_ENTER_STAMP:
             {
                 SetTabPannelToggleState(2);
             }
             break;
 
-            case (int)InGameCommon.UpdateFlag.GOTO_ITEM:
+            case (int)ViewManager.LobbyUpdateFlag.STORE_UPDATE_DATA:
             {
                 if(gameObject.activeSelf)
                 {

@@ -12,10 +12,6 @@ using System.Collections.Generic;
 /// (2,2) is a free space with no number.
 /// </summary>
 public class Ticket : MonoBehaviour {
-	public enum STAMP {
-		UNMARK,
-		MARK
-	};
 
 	private string mName;
 
@@ -551,7 +547,7 @@ public class Ticket : MonoBehaviour {
 					} else {
 
 						_cellProperties.isMatching = false;
-						mDocument.SetUnMatchCellNumbers(_cellString);
+						if (_cellProperties.itemType == -1) mDocument.SetUnMatchCellNumbers(_cellString);	// a cell holding an item stays out of the item draw
 						mDocument.SetRefreshMatchedCell(0);
 
 						if (mMyStampTableData.index == 4) {
@@ -732,8 +728,8 @@ public class Ticket : MonoBehaviour {
 
 			// 예약 필요한 숫자가 속한 col내에서 numRandomIndex 를 생성
 			var _col = mGeneratedOwnNumber[cellCol];
-			// Picks a slot from 0 to 4 in the column list.
-			int numRandomIndex = Random.Range (0, 5);
+			// Picks a slot in the column list, which holds 4 numbers for N (free centre) and 5 otherwise.
+			int numRandomIndex = Random.Range (0, _col.Count);
 
 			// numRandomIndex 위치에 예약 숫자를 삽입 
 			string existedNum = _col [numRandomIndex];
@@ -1401,7 +1397,7 @@ public class Ticket : MonoBehaviour {
 	public void DisplayItem (int type) {
 
 		// Records the item against the cell's number so that OnRefreshData2 can restore it after a
-		// reshuffle. Dictionary.Add throws if that number already has an item.
+		// reshuffle. Only cells without an item are drawn, so the number is new here.
 		TicketDocument.CellProperties _info = mDocument.GetPowerItemInfo(type);
 
 		mCellsItemInfo.Add(_info.number, _info.itemType);
@@ -1475,9 +1471,9 @@ public class Ticket : MonoBehaviour {
 	/// </summary>
 	public void SetAttack (ushort type) {
 
-		// Only attack type 2 has an effect: it shows the ice overlay. Other types are ignored.
+		// Only attack type 1 (ice) has an effect: it shows the ice overlay. Other types are ignored.
 		switch (type) {
-		case 2:
+		case 1:
 			StartCoroutine(ApplyIceItem (transform.FindChild ("IceAttack").gameObject));
 			break;
 		default:

@@ -9,6 +9,11 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class TicketDocument : DocumentBase
 {
+    public enum STAMP {
+        UNMARK,
+        MARK
+    };
+
     private CellProperties[,] mArrayCellNumber = new CellProperties[5, 5];
 
     public List<string> mUnMatchedOwnCellNumber = new List<string>();

@@ -111,10 +111,11 @@ public class Timer : MonoBehaviour {
 		for(int i=0;i<items.Count;i++) {
 			items[i].currentDelay-=Time.deltaTime;
 			if(items[i].currentDelay<=0) {
-				items[i].callback();
-				// The callback may have cleared the list, so it is checked for emptiness before
-				// items[i] is touched again.
-				if(items.Count>0) {
+				TimerItem item=items[i];
+				item.callback();
+				// The callback may have deleted this timer or cleared the list, so items[i] is
+				// touched again only while it is still the same timer.
+				if(i<items.Count && items[i]==item) {
 					if(items[i].repeat)	items[i].currentDelay=items[i].delay;
 					else {
 						items.RemoveAt(i);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleGame;
 
 /// <summary>
 /// Tutorial game room showing eight user slots that can be filled with peer data.

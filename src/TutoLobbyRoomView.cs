@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleGame;
 
 /// <summary>
 /// Tutorial lobby room screen, hidden at start. Its update and close hooks do nothing.

@@ -17,7 +17,7 @@ public abstract class ViewBase : MonoBehaviour
 	protected bool mIsEnable = false;
 
 	public abstract void OnUpdate ();
-	public abstract void OnUpdate (int flag, object[] param);
+	public abstract void OnUpdate (int flag, params object[] param);
 	protected abstract void CloseView ();
 
 	// 첫 사용시 VISIBLE 상태인지 INVISIBLE 상태인지 지정

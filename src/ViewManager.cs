@@ -136,7 +136,7 @@ public class ViewManager : MonoBehaviour
 	/// A null or empty childName switches root views. Otherwise the named child opens and its
 	/// siblings close.
 	/// </summary>
-	public void ShowChildView(string parentName, string childName)
+	public void ShowChildView(string parentName, string childName = null)
 	{
 		ViewBase childView = null;
 

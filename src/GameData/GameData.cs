@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Data;
 using SimpleJSON;
 using System.Security.Cryptography;
 using System.Text;
@@ -142,6 +141,8 @@ namespace GameData
             MgrTable.AddAssetTable<LocaleTableData>("Tables/LocaleTableData");
         }
     }
+
+    public enum EVENT_TYPE { PERIOD = 1, SPOT, BINGO }
 
     //서버에서 전해받은 스팟이벤트 string to class
     public class SpotEvnetInfo

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+// The engine's part that the missing scene files played: one builder per scene the game loads. Each
+// makes the scene's root with its script, a ViewManager with its message box, and the view
+// components where the code looks them up by their base type. Every other object and widget comes
+// from the engine stand-in's lookups.
+public static class Scenes
+{
+	public static void Register()
+	{
+		Runtime.RegisterScene("Intro", () => Build<IntroView>("Intro"));
+		Runtime.RegisterScene("Entry", () => Build<EntryRoot>("Entry", ("Login", typeof(LoginView), true)));
+	}
+
+	// Builds the root inactive, so that every Awake and OnEnable runs once the whole scene is there.
+	static GameObject Build<T>(string name, params (string path, System.Type view, bool active)[] views) where T : Component
+	{
+		var root = new GameObject(name);
+		root.SetActive(false);
+		root.AddComponent<T>();
+		foreach (var v in views)
+		{
+			var go = root.transform.FindChild(v.path).gameObject;
+			go.AddComponent(v.view);
+			go.SetActive(v.active);
+		}
+		BuildViewManager();
+		root.SetActive(true);
+		return root;
+	}
+
+	static void BuildViewManager()
+	{
+		var go = new GameObject("ViewManager");
+		go.SetActive(false);
+		var manager = go.AddComponent<ViewManager>();
+		var boxObject = go.transform.FindChild("MessageBox").gameObject;
+		boxObject.SetActive(false);
+		var box = boxObject.AddComponent<MessageBox>();
+		box.ConfirmButton = Button(boxObject, "ConfirmButton", "OnConfirm");
+		box.CancelButton = Button(boxObject, "CancelButton", "OnCancel");
+		box.TitleSprite = boxObject.transform.FindChild("TitleSprite").GetComponent<UISprite>();
+		box.RewardSprite = boxObject.transform.FindChild("RewardSprite").GetComponent<UISprite>();
+		box.RewardTexture = boxObject.transform.FindChild("RewardTexture").GetComponent<UITexture>();
+		box.RewardBackSprite = boxObject.transform.FindChild("RewardBackSprite").GetComponent<UISprite>();
+		box.MessageText = boxObject.transform.FindChild("MessageText").GetComponent<UILabel>();
+		manager.mMessageBox = boxObject;
+		go.transform.FindChild("NetworkVisible").gameObject.SetActive(false);
+		go.SetActive(true);
+	}
+
+	// A button as the scene wires it: a tap sends functionName to the target.
+	static GameObject Button(GameObject target, string path, string functionName)
+	{
+		var button = target.transform.FindChild(path).GetComponent<UIButtonMessage>();
+		button.target = target;
+		button.functionName = functionName;
+		return button.gameObject;
+	}
+}

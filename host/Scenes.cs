@@ -6,10 +6,25 @@ using UnityEngine;
 // from the engine stand-in's lookups.
 public static class Scenes
 {
+	static readonly System.Type PlayInfo = typeof(Table).Assembly.GetType("PlayInfo"); // internal to the game
+
 	public static void Register()
 	{
 		Runtime.RegisterScene("Intro", () => Build<IntroView>("Intro"));
 		Runtime.RegisterScene("Entry", () => Build<EntryRoot>("Entry", ("Login", typeof(LoginView), true)));
+		Runtime.RegisterScene("Main", () => Build<MainRoot>("Main",
+			("Lobby", typeof(LobbyView), false), ("Lobby/LobbyRoom", typeof(LobbyRoomView), false),
+			("Lobby/GameRoom", typeof(GameRoomView), false), ("Lobby/Store", typeof(StoreView), false),
+			("Lobby/Option", typeof(OptionView), false), ("Lobby/Message", typeof(MessageView), false),
+			("Notice", typeof(NoticeView), false), ("Play", typeof(PlayView), false),
+			("Play/Table", typeof(Table), true), ("Play/Table/BallMachine", typeof(BallMachine), true),
+			("Play/Power", PlayInfo, true)));
+		Runtime.RegisterScene("TutoMain", () => Build<TutoMain>("TutoMain",
+			("TutoLobby", typeof(TutoLobbyView), false), ("TutoLobby/LobbyRoom", typeof(TutoLobbyRoomView), false),
+			("TutoLobby/GameRoom", typeof(TutoGameRoomView), false)));
+		Runtime.RegisterScene("TutoPlay", () => Build<TutoPlay>("TutoPlay",
+			("TutoPlay", typeof(TutoPlayView), false), ("TutoPlay/Table", typeof(Table), true),
+			("TutoPlay/Table/BallMachine", typeof(BallMachine), true), ("TutoPlay/Power", PlayInfo, true)));
 	}
 
 	// Builds the root inactive, so that every Awake and OnEnable runs once the whole scene is there.

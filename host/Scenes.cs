@@ -12,19 +12,21 @@ public static class Scenes
 	{
 		Runtime.RegisterScene("Intro", () => Build<IntroView>("Intro"));
 		Runtime.RegisterScene("Entry", () => Build<EntryRoot>("Entry", ("Login", typeof(LoginView), true)));
-		Runtime.RegisterScene("Main", () => Build<MainRoot>("Main",
+		Runtime.RegisterScene("Main", () => WireNotice(Build<MainRoot>("Main",
 			("Lobby", typeof(LobbyView), false), ("Lobby/LobbyRoom", typeof(LobbyRoomView), false),
 			("Lobby/GameRoom", typeof(GameRoomView), false), ("Lobby/Store", typeof(StoreView), false),
 			("Lobby/Option", typeof(OptionView), false), ("Lobby/Message", typeof(MessageView), false),
+			("Lobby/Popup_GameReady", null, false), ("Lobby/Popup_Attendance", typeof(AttendancePopup), false),
+			("Lobby/Popup_Gotcha", typeof(GotchaPopup), false),
 			("Notice", typeof(NoticeView), false), ("Play", typeof(PlayView), false),
 			("Play/Table", typeof(Table), true), ("Play/Table/BallMachine", typeof(BallMachine), true),
-			("Play/Power", PlayInfo, true)));
+			("Play/Power", PlayInfo, true))));
 		Runtime.RegisterScene("TutoMain", () => Build<TutoMain>("TutoMain",
 			("TutoLobby", typeof(TutoLobbyView), false), ("TutoLobby/LobbyRoom", typeof(TutoLobbyRoomView), false),
 			("TutoLobby/GameRoom", typeof(TutoGameRoomView), false)));
 		Runtime.RegisterScene("TutoPlay", () => Build<TutoPlay>("TutoPlay",
 			("TutoPlay", typeof(TutoPlayView), false), ("TutoPlay/Table", typeof(Table), true),
-			("TutoPlay/Table/BallMachine", typeof(BallMachine), true), ("TutoPlay/Power", PlayInfo, true)));
+			("TutoPlay/Table/BallMachine", typeof(BallMachine), true)));
 	}
 
 	// Builds the root inactive, so that every Awake and OnEnable runs once the whole scene is there.
@@ -36,7 +38,7 @@ public static class Scenes
 		foreach (var v in views)
 		{
 			var go = root.transform.FindChild(v.path).gameObject;
-			go.AddComponent(v.view);
+			if (v.view != null) go.AddComponent(v.view);
 			go.SetActive(v.active);
 		}
 		BuildViewManager();
@@ -44,7 +46,15 @@ public static class Scenes
 		return root;
 	}
 
-	static void BuildViewManager()
+	// The notice's close button and its "don't show today" toggle, as the scene wires them.
+	static void WireNotice(GameObject main)
+	{
+		var notice = main.transform.FindChild("Notice").GetComponent<NoticeView>();
+		notice.transform.FindChild("EventNotice/Btn_Close").GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(notice, "OnClickClose"));
+		notice.transform.FindChild("EventViewBottomBar/Btn_NotShow").GetComponent<UIToggle>().onChange.Add(new EventDelegate(notice, "OnCheckShow"));
+	}
+
+	public static void BuildViewManager()
 	{
 		var go = new GameObject("ViewManager");
 		go.SetActive(false);

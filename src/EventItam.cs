@@ -71,7 +71,7 @@ public class EventItam : MonoBehaviour
                 int type = int.Parse(data.activeTypeArray[i]);
                 float value = float.Parse(data.activeValueArray[i]);
                 if (type == 3)
-                    value *= 100;
+                    value = Mathf.Round(value * 100); // a float ratio prints as 15.000001 here, as 15 on the phone
                 tempString += string.Format(StringTable.STAMP_ACTIVE_DESCRIPT_LIST[type], value) + (i < data.activeTypeArray.Length - 1 ? ", " : string.Empty);
             }
             mRewardLabels[2].text = tempString;

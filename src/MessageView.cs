@@ -24,10 +24,6 @@ public class MessageView : ViewBase
         mEmptyLabel = transform.FindChild("Label_Empty").GetComponent<UILabel>();
 
         transform.FindChild("Label_Title").GetComponent<UILabel>().text = StringTable.LOBBY_MENU_MESSAGE;
-
-        UIButtonMessage button = transform.FindChild("Btn_AllAccept").GetComponent<UIButtonMessage>();
-        button.target = this.gameObject;
-        button.functionName = "OnClickAllAccept";
     }
 
     private void OnEnable()
@@ -92,9 +88,13 @@ public class MessageView : ViewBase
         double seconds;
         if (!double.TryParse(sendTime, out seconds))
             return string.Empty;
-        return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(seconds).ToLocalTime().ToString("yyyy/MM/dd HH:mm");
+        return RealData.GetDateTime(seconds).ToString("yyyy/MM/dd HH:mm");
     }
 
+    /// <summary>
+    /// Applies the message to a SendRewardData and sends it; the message is removed only once the
+    /// server has taken it.
+    /// </summary>
     public void OnClickAccept(GameObject button)
     {
         SoundManager.Instance.PlayFX(SoundData.FX_COMMON_DEFAULT_CLICK);
@@ -103,48 +103,23 @@ public class MessageView : ViewBase
         if (!mButtonMessages.TryGetValue(button, out message))
             return;
 
-        AcceptMessages(new List<GiftMessageData> { message }, StringTable.MESSAGEBOX_ACCEPT_MESSAGE, StringTable.MESSAGEBOX_ACCEPT_FAILED_MESSAGE);
-    }
-
-    public void OnClickAllAccept()
-    {
-        SoundManager.Instance.PlayFX(SoundData.FX_COMMON_DEFAULT_CLICK);
-
-        List<GiftMessageData> messages = new List<GiftMessageData>(GameDataHandler.instance.mGiftMessages.mMessages);
-        if (messages.Count == 0)
-        {
-            ViewManager.Instance().ShowMessagePopup(StringTable.MESSAGEBOX_DONT_ALLACCPET);
-            return;
-        }
-
-        AcceptMessages(messages, StringTable.MESSAGEBOX_ALLACCEPT_MESSAGE, StringTable.MESSAGEBOX_All_ACCEPT_FAILED_MESSAGE);
-    }
-
-    /// <summary>
-    /// Applies every message to one SendRewardData and sends it; the messages are removed only
-    /// once the server has taken it.
-    /// </summary>
-    private void AcceptMessages(List<GiftMessageData> messages, string okText, string failText)
-    {
         SendRewardData rewardData = new SendRewardData();
-        foreach (GiftMessageData message in messages)
-            rewardData.AddValue(message.Type, message.Count);
+        rewardData.AddValue(message.Type, message.Count);
 
         ViewManager.Instance().ShowLoading(true);
         UserData.Instance.SendReward(rewardData, delegate
         {
             ViewManager.Instance().ShowLoading(false);
-            foreach (GiftMessageData message in messages)
-                GameDataHandler.instance.mGiftMessages.RemoveMessage(message);
+            GameDataHandler.instance.mGiftMessages.RemoveMessage(message);
 
             RefreshList();
             ViewManager.Instance().GetParentView().OnUpdate(1);
             ViewManager.Instance().GetParentView().OnUpdate(13);
-            ViewManager.Instance().ShowMessagePopup(okText);
+            ViewManager.Instance().ShowMessagePopup(StringTable.MESSAGEBOX_ACCEPT_MESSAGE);
         }, delegate
         {
             ViewManager.Instance().ShowLoading(false);
-            ViewManager.Instance().ShowMessagePopup(MessageTitleType.NETWORK_ERROR, MessageButtonType.OK, failText);
+            ViewManager.Instance().ShowMessagePopup(MessageTitleType.NETWORK_ERROR, MessageButtonType.OK, StringTable.MESSAGEBOX_ACCEPT_FAILED_MESSAGE);
         });
     }
 

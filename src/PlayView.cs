@@ -28,9 +28,8 @@ public class PlayView : ViewBase
 	private const string TICKET_LEFT = "TicketL0";
 	private const string TICKET_RIGHT = "TicketR0";
 
-	// Wait after the first bingo message before the result is counted, so the bingo animations
-	// play and a second winner of the same ball is still counted.
-	private const float RESULT_DELAY = 2f;
+	// Wait between the bingo animation and the result popup, as in the tutorial (TutoPlay).
+	private const float RESULT_DELAY = 0.5f;
 
 	private int mResultPopupSequenceIndex = 0;
 	private int mBallCount = 0;
@@ -144,15 +143,14 @@ public class PlayView : ViewBase
 		}
 	}
 
-	// A ticket that was never enabled has no card yet and is left alone.
+	// Clears a ticket's card, also when DisplayBingo has hidden it; a ticket that never built a
+	// card (no document yet) has nothing to clear.
 	private void CloseTicket(string name)
 	{
 		Ticket ticket = GetTicket(name);
-		if(ticket.gameObject.activeSelf)
-		{
+		if(ViewManager.Instance().GetChildDocument(name) != null)
 			ticket.OnClose();
-			ticket.gameObject.SetActive(false);
-		}
+		ticket.gameObject.SetActive(false);
 	}
 
 	private PlayDocument GetPlayDocument()
@@ -346,10 +344,8 @@ public class PlayView : ViewBase
 		OnClickAttack((int)AtkItem.Spray);
 	}
 
-	/// <summary>
-	/// Picks the attack item and lets the player choose a target on the table; the table sends the
-	/// attack. A second click on the chosen item cancels the choice.
-	/// </summary>
+	// Picks the attack item and lets the player choose a target on the table; the table sends the
+	// attack.
 	private void OnClickAttack(int type)
 	{
 		PlayDocument doc = GetPlayDocument();
@@ -358,12 +354,6 @@ public class PlayView : ViewBase
 			return;
 
 		SoundManager.Instance.PlayFX(SoundData.FX_COMMON_DEFAULT_CLICK);
-
-		if(GetTable().mReadyState == Table.AttackReadyState.ON && doc.GetAttackType() == type)
-		{
-			OnUpdate((int)UPDATE_METD.FORCE_CLOSE_ATTACK, null);
-			return;
-		}
 
 		doc.SetAttackType(type);
 		DrawAttackButtons(type);
@@ -408,8 +398,6 @@ public class PlayView : ViewBase
 	/// </summary>
 	public void OnDisplayMyAttackInfo(ushort type, int sec)
 	{
-		SoundManager.Instance.PlayFX(SoundData.FX_PLAY_ATTACK_DAMAGE);
-
 		if(type == (ushort)AtkItem.Tornado)
 		{
 			Ticket left = GetTicket(TICKET_LEFT);

@@ -195,7 +195,7 @@ public class StoreView : ViewBase
 	
 	public void OnCloseBtn()
 	{
-		ViewManager.Instance().ShowChildView("Lobby", "Wait");
+		ViewManager.Instance().ShowChildView("Lobby", "LobbyRoom");
 	}
 	
 	private void SetTabPannelToggleState(int buttonOrder)

@@ -29,9 +29,9 @@ public class TutoPlay : MonoBehaviour
 	UILabel mText_1;
 
 	/// <summary>
-	/// Number of "Step&lt;n&gt;" children hidden in Start, covering Step0 to Step11.
+	/// Number of "Step&lt;n&gt;" children hidden in Start, covering Step0 to Step12.
 	/// </summary>
-	int STEP_COUNT = 12;
+	int STEP_COUNT = 13;
 
 	/// <summary>
 	/// Index of the step being shown. -1 means no step has started yet, so the first OnStep call

@@ -69,6 +69,9 @@ public sealed class HostSession : IDisposable
 
 	public string Output { get { lock (mLines) return string.Join("\n", mLines); } }
 
+	// True once the game ends by itself (Application.Quit) within the given seconds.
+	public bool Exited(double seconds) => mProcess.WaitForExit(TimeSpan.FromSeconds(seconds));
+
 	public void Quit()
 	{
 		try { Send("quit"); } catch (IOException) { }

@@ -21,8 +21,13 @@ namespace Android
 			}
 			string order = "GPA.0000-" + (++mOrders).ToString("D4") + "-" + DateTime.UtcNow.Ticks;
 			string signedData = "{\"orderId\":\"" + order + "\",\"productId\":\"" + sku + "\",\"purchaseState\":0}";
-			string signature = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(signedData)));
-			NativePlugin.UnitySendMessage(objectName, "OnPurchaseSuccess", order + "!@#$^^!@#$" + signedData + "!@#$^^!@#$" + signature);
+			NativePlugin.UnitySendMessage(objectName, "OnPurchaseSuccess", order + "!@#$^^!@#$" + signedData + "!@#$^^!@#$" + Sign(signedData));
+		}
+
+		// The store's signature of a receipt, which the server stand-in checks.
+		public static string Sign(string signedData)
+		{
+			return Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(signedData)));
 		}
 	}
 }

@@ -39,6 +39,7 @@ public static class FB
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
 	{
 		IsInitialized = true;
+		IsLoggedIn = UnityEngine.PlayerPrefs.GetInt("fb_stand_in_login", 0) == 1; // the SDK keeps the session across starts
 		OnInitComplete = onInitComplete;
 		if (onInitComplete != null) onInitComplete();
 	}
@@ -46,6 +47,7 @@ public static class FB
 	public static void Login(string scope, FacebookDelegate callback)
 	{
 		IsLoggedIn = true;
+		UnityEngine.PlayerPrefs.SetInt("fb_stand_in_login", 1);
 		if (callback != null) callback(new FBResult("{\"user_id\":\"" + User.Id + "\"}"));
 	}
 

@@ -48,6 +48,8 @@ namespace Server
         public bool BotAttacks = true;
         /// <summary>Seconds between bot attacks on the client.</summary>
         public double BotAttackInterval = 10.0;
+        /// <summary>Type of the bots' attacks on the client (AtkItem: 0 tornado, 1 ice, 2 spray; -1: random).</summary>
+        public int BotAttackType = -1;
         /// <summary>Milliseconds an ice or spray attack of a bot lasts.</summary>
         public int BotAttackTime = 3000;
         /// <summary>Chance (0..1) that a bot defends against the client's attack (ATTACK answered 2).</summary>
@@ -594,7 +596,7 @@ namespace Server
                     if (mAttackOutstanding == uint.MaxValue)
                     {
                         Bot bot = mBots[System.Random.Shared.Next(mBots.Count)];
-                        ushort type = (ushort)System.Random.Shared.Next(3);
+                        ushort type = (ushort)(S.BotAttackType >= 0 ? S.BotAttackType : System.Random.Shared.Next(3));
                         mAttackOutstanding = bot.NetId;
                         Send(S2C_ATTACK_TARGET, new Body().U32(bot.NetId).U16(type), "bot " + bot.NetId + " type " + type);
                     }

@@ -53,11 +53,13 @@ namespace Server
 		public bool Maintenance;
 		public string MaintenanceMessage = "Server maintenance in progress.";
 		public string Version = "3.0.0";
-		public string MarketUrl = "market://details?id=com.jp.welvabex.bingo";
+		public string MarketUrl = "market://details";
 		public string SysNoticeUrl = "";
 		public string BlogUrl = "";
 		public List<Banner> Notices = new List<Banner>();
 		public int Verify = 1;
+		// Milliseconds each answer waits, so a step's state shows (0: at once).
+		public int Delay;
 		public int FreeChargeT = 10, FreeChargeW = 50, FreeChargeO = 10;
 		public string[] CoolTime = { "10_10_10", "12_12_12", "15_15_15" };
 		public string[] AttackTime = { "5_5_5", "4_4_4", "3_3_3" };
@@ -77,6 +79,8 @@ namespace Server
 			"NI1", "RK1", "KS1", "TN1", "IC1", "SP1", "GD5", "GD10", "GD20", "GD30", "GD40", "GD50", "GD100" };
 		public int[] ProbRatios = { 20, 5, 2, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 10, 10, 10, 40, 30, 20, 10, 5, 3, 1, 0 };
 		// Gotcha draws: a code of GotchaPopup.GetKey and its amount, weighted.
+		// A fixed answer for every gotcha instead of a draw, e.g. "TN2&BW1" (null: draw).
+		public string GotchaResult;
 		public List<(string code, int amount, int weight)> GotchaTable = new List<(string, int, int)>
 		{
 			("GD", 100, 30), ("GD", 300, 20), ("GD", 1000, 5), ("TK", 1, 20), ("TK", 5, 8), ("TN", 1, 10), ("IC", 1, 10),
@@ -91,7 +95,6 @@ namespace Server
 
 		readonly HttpListener mListener = new HttpListener();
 		readonly Random mRandom = new Random();
-		readonly byte[] mBanner = MakePng(374, 120, 240, 160, 40);
 		int mGuestCount;
 		static readonly JsonSerializerOptions sJson = new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -106,8 +109,8 @@ namespace Server
 			}
 			Port = port;
 			mListener.Prefixes.Add(Url);
-			Notices.Add(new Banner { Image = Url + "banner.png?n=1", Link = Url + "event/1" });
-			Notices.Add(new Banner { Image = Url + "banner.png?n=2", Link = Url + "event/2" });
+			Notices.Add(new Banner { Image = Url + "banner1.png", Link = Url + "event/1" });
+			Notices.Add(new Banner { Image = Url + "banner2.png", Link = Url + "event/2" });
 		}
 
 		public void Start()
@@ -163,12 +166,14 @@ namespace Server
 			byte[] body;
 			string type = "application/json";
 			int code = 200;
+			if (Delay > 0)
+				System.Threading.Thread.Sleep(Delay);
 			try
 			{
 				string path = ctx.Request.Url.AbsolutePath.Trim('/');
-				if (path == "banner.png")
+				if (path.StartsWith("banner") && path.EndsWith(".png"))
 				{
-					body = mBanner;
+					body = MakePng(374, 120, 240, (byte)(path[6] * 37), 40);
 					type = "image/png";
 				}
 				else
@@ -299,7 +304,7 @@ namespace Server
 					var pick = GotchaTable.First(g => (roll -= g.weight) < 0);
 					tokens.Add(pick.code + pick.amount);
 				}
-				return Ok(new { result = string.Join("&", tokens) });
+				return Ok(new { result = GotchaResult ?? string.Join("&", tokens) });
 			}
 			case "CheckProb":
 				return Ok(new Dictionary<string, object>
@@ -309,8 +314,9 @@ namespace Server
 			case "VerifyReceipt":
 			{
 				User u = GetUser(id);
-				if (string.IsNullOrEmpty(form["signed_data"]) || string.IsNullOrEmpty(form["signature"]))
-					return Fail(-100, "receipt missing");
+				// Only a receipt the store signed.
+				if (string.IsNullOrEmpty(form["signed_data"]) || form["signature"] != Android.Store.Sign(form["signed_data"]))
+					return Fail(-100, "receipt not valid");
 				u.Receipts.Add(form["signed_data"]);
 				return Ok();
 			}

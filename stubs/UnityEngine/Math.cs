@@ -128,6 +128,7 @@ namespace UnityEngine
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Floor(float f) => (float)Math.Floor(f);
+		public static float Round(float f) => (float)Math.Round(f);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);

@@ -265,14 +265,15 @@ namespace UnityEngine
 						: ms.FirstOrDefault(x => x.GetParameters().Length == 0) ?? ms.FirstOrDefault();
 					if (m == null) continue;
 					received = true;
-					object[] args = m.GetParameters().Length == 0 ? null : new[] { hasValue ? value : Default(m.GetParameters()[0].ParameterType) };
+					object[] args = m.GetParameters().Length == 0 ? null : new[] { hasValue ? (value is int i && m.GetParameters()[0].ParameterType == typeof(float) ? (float)i : value) : Default(m.GetParameters()[0].ParameterType) };
 					if (Call(mb, m, args) is IEnumerator e) StartCoroutine(mb, e, name);
 				}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver! (" + go.name + ")");
 		}
 
-		static bool Accepts(Type t, object v) { return v == null ? !t.IsValueType : t.IsInstanceOfType(v); }
+		// A number fits a float parameter too (an animation event's float, sent by the host as "8").
+		static bool Accepts(Type t, object v) { return v == null ? !t.IsValueType : t.IsInstanceOfType(v) || (v is int && t == typeof(float)); }
 		static object Default(Type t) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
 
 		// ---- coroutines ----

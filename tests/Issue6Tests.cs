@@ -346,6 +346,7 @@ public class Issue6NetConnectorRules : IDisposable, ViewEventHandler.IViewEventL
 		Until(() => !mNet.IsConnected());
 		Assert.Equal(0, Read(first));                     // the held join did not go to the first server
 
+		Thread.Sleep(1000);                               // the real second the game waits: the closed line's last read ends
 		Later(1.1f);
 		var second = Accept();
 		Write(second, Frame(SessionReady, I32(5678)));

@@ -142,7 +142,8 @@ public class Issue7Tests
 		}
 		WaitServer("-> 0x6901", marked.Count);
 
-		// The bots' marks show on their mini cards.
+		// The bots' marks show on their mini cards, once a called number is on the first bot's card.
+		for (int i = 0; i < 40 && !IsShown(s, "Main/Play/Table/First/MarkPoint(Clone)"); i++) s.Send("wait 0.5");
 		Assert.True(IsShown(s, "Main/Play/Table/First/MarkPoint(Clone)"));
 	}
 

@@ -343,9 +343,10 @@ public class Ticket : MonoBehaviour {
 		//must include number
 		mDocument.mMustIncludeNumbers.Clear ();
 		// Each pass draws a random cell from the document, so the reserved list holds numbers that
-		// are on this card.
+		// are on this card; a cell drawn again is drawn anew, so that each number counts once.
 		for (int j = 0; j < MustNumberCount; j ++) {
 			var cell = mDocument.GetRandomCell();
+			if (mDocument.mMustIncludeNumbers.Contains (int.Parse (cell.number))) { j--; continue; }
 			mDocument.mMustIncludeNumbers.Add (int.Parse (cell.number));
 		}
 	}

@@ -82,6 +82,7 @@ public class Issue3Tests
 		s.Launch();
 		Until(s, message);
 		s.Send("wait 1");
+		s.Show();
 		Assert.DoesNotContain(nextStep, s.Output);
 		if (answer == "3.1.0") // a minor update may be put off
 		{

@@ -62,9 +62,10 @@ public class Issue4Tests
 		Assert.InRange(Tickets(screen), 4, 8);
 		Assert.Matches(@"UserInfo/TicketTimer: 00:0[0-3]", screen);
 		s.Send("wait 3");
+		for (int i = 0; i < 20 && Tickets(s.Show()) <= Tickets(screen); i++) s.Send("wait 0.25"); // the game clock may lag
 		Assert.True(Tickets(s.Show()) > Tickets(screen));
 		s.Send("wait 15");
-		Assert.Contains("UserInfo/Ticket: 10", s.Show());
+		ShowUntil(s, "UserInfo/Ticket: 10");
 		Assert.False(IsShown(s, "Main/Lobby/NotChild/UserInfo/TicketTimer"));
 		Assert.True(IsShown(s, "Main/Lobby/NotChild/UserInfo/TicketTimer_max"));
 	}
@@ -243,7 +244,8 @@ public class Issue4Tests
 		s.Send("click Main/Lobby/Popup_GameReady/Btn_JoinRoom");
 		ShowUntil(s, "Main/Play [PlayView]");
 		s.Send("wait 5");
-		s.Send("click Main/Play/TicketContainerRow/TicketL0/Btn_Bingo");
+		for (int i = 0; i < 40 && !s.Show().Contains("Popup/CoinText"); i++) // claimed once a line is stamped
+			foreach (var c in new[] { "click Main/Play/TicketContainerRow/TicketL0/Btn_Bingo", "wait 0.5" }) s.Send(c);
 		ShowUntil(s, "Popup/CoinText");
 		s.Send("wait 3");
 		s.Send("click Main/Play/Popup");

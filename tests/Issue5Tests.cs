@@ -31,9 +31,37 @@ public class Issue5Tests
 		return s.Show();
 	}
 
-	// After the draw has come back, the capsule clips' events (the ball opens on a tap, 8 shows the prize, 9 ends).
-	static readonly string[] Capsule = new[] { "OnAnimationState 0", "OnAnimationState 1", "OnAnimationState 2", "OnAnimationState 4", "OnAnimationState 5",
-		"OnAnimationState 6", "OnClickBall", "OnAnimationState 8", "OnAnimationState 9" }.Select(e => "send " + Gotcha + " " + e).Prepend("wait 2").ToArray();
+	// The screen once it shows the text (the web server answers in its own time).
+	static string Until(HostSession s, string text)
+	{
+		for (int i = 0; i < 80; i++, s.Send("wait 0.25"))
+			if (s.Show() is var screen && screen.Contains(text)) return screen;
+		Assert.Fail("no \"" + text + "\" on the screen:\n" + s.Show());
+		return null;
+	}
+
+	static string Record(Server.WebServer web) { lock (web.Users) return string.Join(",", Player(web).Data.Select(d => d.Key + "=" + d.Value)); }
+
+	// Runs the commands that start a draw; once its prize is in the player's record and the game has
+	// the answer (its loading cover down), the capsule clips' events (the ball opens on a tap, 8 shows
+	// the prize, 9 ends), then the rest; returns the screen.
+	static string Draw(HostSession s, string[] start, params string[] rest)
+	{
+		string before = Record(s.Web);
+		foreach (var c in start) s.Send(c);
+		for (int i = 0; i < 80 && (Record(s.Web) == before || !Play(s, "click ViewManager/Loading").Contains("no active object at ViewManager/Loading")); i++)
+			Play(s, "wait 0.25");
+		return Play(s, new[] { "OnAnimationState 0", "OnAnimationState 1", "OnAnimationState 2", "OnAnimationState 4", "OnAnimationState 5",
+			"OnAnimationState 6", "OnClickBall", "OnAnimationState 8", "OnAnimationState 9" }.Select(e => "send " + Gotcha + " " + e).Concat(rest).ToArray());
+	}
+
+	// Waits until the lobby's gotcha button has dropped its Free badge (the ad check runs each second),
+	// so that a tap opens the paid gotcha.
+	static void AdUsed(HostSession s)
+	{
+		for (int i = 0; i < 40 && !Play(s, "click Main/Lobby/Btn_Gotcha/Free").Contains("no active object at Main/Lobby/Btn_Gotcha/Free"); i++)
+			Play(s, "wait 0.25");
+	}
 
 	static void NoErrors(HostSession s) => Assert.DoesNotContain("Error:", s.Output);
 
@@ -41,7 +69,8 @@ public class Issue5Tests
 	public void ItemBoughtWithCoinsThenStoreClosedBackToLobbyRoom()
 	{
 		using var s = Lobby();
-		var screen = Play(s, "click Main/Lobby/NotChild/Menu/Btn_Store", "click " + Store + "Buttons/Button_Ticket", "click " + Store + "Buttons/Button_Item", BuyTornado, Ok, "wait 1");
+		Play(s, "click Main/Lobby/NotChild/Menu/Btn_Store", "click " + Store + "Buttons/Button_Ticket", "click " + Store + "Buttons/Button_Item", BuyTornado, Ok);
+		var screen = Until(s, "MessageText: Purchase complete");
 		Assert.Contains("MessageText: Purchase complete", screen);
 		Assert.Contains("UserInfo/Coin: 225", screen);
 		Assert.Equal(225, Player(s.Web).Coin);
@@ -72,9 +101,10 @@ public class Issue5Tests
 	{
 		// The first tap is the free gotcha (an ad is ready); after it the button plays for 300 coins.
 		using var s = Lobby(web => { web.NewCoin = 350; web.GotchaResult = "TK1"; });
-		Play(s, Capsule.Prepend("click Main/Lobby/Btn_Gotcha").Append("click " + Gotcha + "/frame/button_close").ToArray());
+		Draw(s, new[] { "click Main/Lobby/Btn_Gotcha" }, "click " + Gotcha + "/frame/button_close");
 		s.Web.GotchaResult = "GD50";
-		var screen = Play(s, Capsule.Prepend("click " + Gotcha + "/frame/button_play").Prepend("click Main/Lobby/Btn_Gotcha").ToArray());
+		AdUsed(s);
+		var screen = Draw(s, new[] { "click Main/Lobby/Btn_Gotcha", "click " + Gotcha + "/frame/button_play" });
 		Assert.Contains("reward/reward_0/label_amount: 50 coins", screen);
 		Assert.Equal((100, 11), (Player(s.Web).Coin, Player(s.Web).Ticket));
 		screen = Play(s, "click " + Gotcha + "/frame/button_close", "click Main/Lobby/Btn_Gotcha", "click " + Gotcha + "/frame/button_play");
@@ -90,7 +120,7 @@ public class Issue5Tests
 	public void FreeGotchaAfterTheAdShowsThePrizeAndThePrizeList()
 	{
 		using var s = Lobby(web => web.GotchaResult = "TN2");
-		var screen = Play(s, Capsule.Prepend("click Main/Lobby/Btn_Gotcha").ToArray());
+		var screen = Draw(s, new[] { "click Main/Lobby/Btn_Gotcha" });
 		Assert.Contains("#### AD STATE : hide", s.Output);
 		Assert.Contains("reward/reward_0/label_amount: 2", screen);
 		Assert.Equal((300L, "5_3_3"), (Player(s.Web).Coin, Player(s.Web).Data["ATTACK_ITEM"]));
@@ -110,10 +140,11 @@ public class Issue5Tests
 	{
 		// Amounts follow the code; an unknown code gives nothing; a stamp drawn twice gives its price in coins.
 		using var s = Lobby(web => { web.NewCoin = 1000; web.GotchaResult = "TN2&XX9"; });
-		Play(s, Capsule.Prepend("click Main/Lobby/Btn_Gotcha").Append("click " + Gotcha + "/frame/button_close").ToArray());
+		Draw(s, new[] { "click Main/Lobby/Btn_Gotcha" }, "click " + Gotcha + "/frame/button_close");
 		Assert.Equal((1000L, 10, "5_3_3"), (Player(s.Web).Coin, Player(s.Web).Ticket, Player(s.Web).Data["ATTACK_ITEM"]));
 		s.Web.GotchaResult = "BW1&BW1";
-		Play(s, Capsule.Prepend("click " + Gotcha + "/frame/button_play").Prepend("click Main/Lobby/Btn_Gotcha").ToArray());
+		AdUsed(s);
+		Draw(s, new[] { "click Main/Lobby/Btn_Gotcha", "click " + Gotcha + "/frame/button_play" });
 		Assert.Equal(1000 - 300 + 30000, Player(s.Web).Coin);
 		Assert.StartsWith("1_1_0_", Player(s.Web).Data["STAMP"]);
 		NoErrors(s);
@@ -124,7 +155,11 @@ public class Issue5Tests
 	{
 		// 150 coins: two tornadoes at 75, the last one leaving 0, then a third is refused and the coin tab opens.
 		using var s = Lobby(web => web.NewCoin = 150);
-		Play(s, "click Main/Lobby/NotChild/Menu/Btn_Store", BuyTornado, Ok, "wait 1", Ok, BuyTornado, Ok, "wait 1", Ok);
+		Play(s, "click Main/Lobby/NotChild/Menu/Btn_Store", BuyTornado, Ok);
+		Until(s, "MessageText: Purchase complete");
+		Play(s, Ok, BuyTornado, Ok);
+		Until(s, "MessageText: Purchase complete");
+		Play(s, Ok);
 		Assert.Equal((0L, "5_3_3"), (Player(s.Web).Coin, Player(s.Web).Data["ATTACK_ITEM"]));
 		var screen = Play(s, BuyTornado, Ok, "wait 1");
 		Assert.Contains("MessageText: Not enough coins. Buy coins?", screen);
@@ -156,12 +191,14 @@ public class Issue5PaidPurchaseTests
 			Program.Start(s.DataFolder, s.Web.Url, s.Game.Port.ToString());
 			for (int i = 0; i < 300 && !log.ToString().Contains("StartRewardPopup"); i++) Program.Frames(0.1f);
 			foreach (var c in new[] { "click Main/Lobby/NotChild/Menu/Btn_Store", "click Main/Lobby/Store/Tab/Buttons/Button_Coin",
-				"click Main/Lobby/Store/Tab/Panel/Coin/Buy0", "click ViewManager/MessageBox/ConfirmButton", "wait 1.5" })
+				"click Main/Lobby/Store/Tab/Panel/Coin/Buy0", "click ViewManager/MessageBox/ConfirmButton" })
 				Program.Run(c);
+			for (int i = 0; i < 100 && !Program.Show().Contains("MessageText: Purchase complete"); i++) Program.Frames(0.1f);
 			Assert.Contains("MessageText: Purchase complete", Program.Show());
 			foreach (var c in new[] { "click ViewManager/MessageBox/ConfirmButton", "click Main/Lobby/Store/Tab/Buttons/Button_Ticket",
-				"click Main/Lobby/Store/Tab/Panel/Ticket/BuyTicket0", "click ViewManager/MessageBox/ConfirmButton", "wait 1.5" })
+				"click Main/Lobby/Store/Tab/Panel/Ticket/BuyTicket0", "click ViewManager/MessageBox/ConfirmButton" })
 				Program.Run(c);
+			for (int i = 0; i < 100 && !Program.Show().Contains("MessageText: Purchase complete"); i++) Program.Frames(0.1f);
 			var player = Issue5Tests.Player(s.Web);
 			Assert.Equal((3300L, 20, 2), (player.Coin, player.Ticket, player.Receipts.Count));
 			Assert.Contains("UserInfo/Coin: 3,300", Program.Show());

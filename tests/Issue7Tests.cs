@@ -61,7 +61,14 @@ public class Issue7Tests
 	static Dictionary<string, int> Cards(string screen) => Regex.Matches(screen, @"TicketContainerRow/(Ticket[LR]0/[BINGO]_\d)/number: (\d+)")
 		.ToDictionary(m => m.Groups[1].Value, m => int.Parse(m.Groups[2].Value));
 	static IEnumerable<int> Balls(string screen) => Regex.Matches(screen, @"Ball\(Clone\)/Number: (\d+)").Select(m => int.Parse(m.Groups[1].Value));
-	static long Prize(HostSession s) => long.Parse(Regex.Match(s.Show(), @"Popup/CoinText: (\d+)").Groups[1].Value);
+	static long Prize(HostSession s)
+	{
+		// Once counted up: the count's looping sound over and the text past its starting 0.
+		string screen = ShowUntil(s, "Popup/CoinText");
+		for (int i = 0; i < 40 && (screen.Contains("05_fx_bingo_coin_count [playing]") || screen.Contains("Popup/CoinText: 0\n")); i++, s.Send("wait 0.25"))
+			screen = s.Show();
+		return long.Parse(Regex.Match(screen, @"Popup/CoinText: (\d+)").Groups[1].Value);
+	}
 
 	// Each round taps the cells whose numbers the ball machine has shown (into marked; none if null),
 	// and extra.
@@ -109,7 +116,7 @@ public class Issue7Tests
 		string screen = ShowUntil(s, "BallMachine/Ball(Clone)/Number: ");
 		Assert.Equal(24, Cards(screen).Count);      // TicketL0 only; the free centre has no number
 		Assert.DoesNotContain("TicketR0/", screen);
-		Assert.Contains("Main/Play/UserInfo/Ticket: 9", screen);
+		ShowUntil(s, "Main/Play/UserInfo/Ticket: 9");    // once the web server has taken the stake
 		Assert.Equal(9, User(s).Ticket);
 		Assert.Contains("SoundManager/Sounds/01_bgm_game_first [playing]", screen);
 	}
@@ -126,7 +133,7 @@ public class Issue7Tests
 		string guess = cards.First(c => !balls.Contains(c.Value)).Key;
 		s.Send(Cell + guess);
 		s.Send("wait 0.3");
-		Assert.Contains(Row + guess + "_back (08[stamp]_wood_mark)", s.Show());
+		ShowUntil(s, Row + guess + "_back (08[stamp]_wood_mark)");
 		s.Send(Cell + guess);
 		Assert.DoesNotContain(Row + guess + "_back", s.Show());
 		Assert.Equal(0, ServerSaw("-> 0x6901"));
@@ -215,7 +222,7 @@ public class Issue7Tests
 		s.Send("click Main/Play/Attack/Btn_Ice");
 		s.Send("click Main/Play/Table/First/Frame/Action_Btn");
 		WaitServer("<- 0x7002 0");
-		Assert.Contains("Attack/IceCountText: 2", s.Show());
+		ShowUntil(s, "Attack/IceCountText: 2");
 
 		// The third attack, a tornado, lands: the same numbers change places, the marks go to the server.
 		WaitServer("-> 0x7004");
@@ -228,7 +235,7 @@ public class Issue7Tests
 		// A bot's ice covers the cards.
 		s.Game.BotAttackType = 1;
 		WaitServer("<- 0x7003 bot .* type 1");
-		s.Send("wait 0.3");
+		for (int i = 0; i < 40 && !IsShown(s, Row + "TicketL0/IceAttack"); i++) s.Send("wait 0.25");
 		Assert.True(IsShown(s, Row + "TicketL0/IceAttack"));
 		Assert.True(IsShown(s, Row + "TicketR0/IceAttack"));
 	}

@@ -42,7 +42,7 @@ public class Issue8Tests
 		Assert.Contains("UserInfo0/Label_Name: me", room);
 		Assert.Contains("TutoMain/Step5/Text_0: As soon as every player has entered", room);
 		// Step 5 moves on by itself to the play tutorial.
-		Until(s, "TutoPlay/StepUI/Text_0: Now let us explain how the game is played.");
+		Until(s, "TutoPlay/StepUI/Text_0: Now let us explain how the game is played.", 120);
 		Assert.DoesNotContain("Error:", s.Output);
 	}
 
@@ -51,7 +51,7 @@ public class Issue8Tests
 	{
 		using var s = StartTutorial();
 		for (int i = 0; i < 5; i++) { s.Send("send TutoMain OnStep"); s.Send("wait 0.3"); }
-		Until(s, "TutoPlay/StepUI/Text_0: Now let us explain how the game is played.");
+		Until(s, "TutoPlay/StepUI/Text_0: Now let us explain how the game is played.", 120);
 		var steps = new[]
 		{
 			"Ball(Clone)/Number: 26",                          // 1: a ball, its cell to stamp
@@ -74,7 +74,7 @@ public class Issue8Tests
 		}
 		Assert.Contains("TutoPlay/TutoPlay/Attack/TornadoCountText: 0", s.Show()); // spent on "First"
 		s.Send("send TutoPlay OnStep");
-		Until(s, "Main/Notice [NoticeView]");
+		Until(s, "Main/Notice [NoticeView]", 120);
 		Assert.DoesNotContain("Error:", s.Output);
 		s.Quit();
 		Runtime.DataPath = s.DataFolder;

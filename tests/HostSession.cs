@@ -67,6 +67,15 @@ public sealed class HostSession : IDisposable
 		lock (mLines) return string.Join("\n", mLines.GetRange(start, mLines.Count - start));
 	}
 
+	// The screen once it shows the text (the game answers in its own time); fails the test otherwise.
+	public string ShowUntil(string text, double seconds = 20)
+	{
+		for (int i = 0; i < seconds * 4; i++, Send("wait 0.25"))
+			if (Show() is var screen && screen.Contains(text)) return screen;
+		Assert.Fail("no \"" + text + "\" on the screen:\n" + Show() + "\n" + Output);
+		return null;
+	}
+
 	public string Output { get { lock (mLines) return string.Join("\n", mLines); } }
 
 	// True once the game ends by itself (Application.Quit) within the given seconds.

@@ -10,16 +10,6 @@ using Xunit;
 [Collection("host")]
 public class Issue3Tests
 {
-	// Polls the screen until it shows the text.
-	static string Until(HostSession s, string text, double seconds = 20)
-	{
-		var end = DateTime.UtcNow.AddSeconds(seconds);
-		string screen;
-		while (!(screen = s.Show()).Contains(text))
-			if (DateTime.UtcNow > end) Assert.Fail("screen never showed \"" + text + "\":\n" + screen + "\n" + s.Output);
-		return screen;
-	}
-
 	[Fact]
 	public void NewGuestSeesEachStepThenTheTutorialLoads()
 	{
@@ -30,7 +20,7 @@ public class Issue3Tests
 		while (!s.Output.Contains("LoginView GoTuto"))
 			foreach (var line in s.Show().Split('\n'))
 				if (line.StartsWith("Entry/Login/StateText: ") && !states.Contains(line.Substring(23))) states.Add(line.Substring(23));
-		Until(s, "TutoMain/TutoLobby [TutoLobbyView]");
+		s.ShowUntil("TutoMain/TutoLobby [TutoLobbyView]");
 		Assert.Equal(new[] { "Setting up the game essentials", "Connecting to the game server", "Loading data from the game server", "BINGO!" },
 			states.Where(x => x != "Loading initial game data"));
 		Assert.Single(s.Web.Users);
@@ -48,7 +38,7 @@ public class Issue3Tests
 		record.Data["TICKET"] = "7";
 
 		s.Launch().WaitFor("LoginView GoLobby");
-		Until(s, "Main/Notice [NoticeView]");
+		s.ShowUntil("Main/Notice [NoticeView]");
 		for (int i = 0; i < 200 && !File.Exists(Path.Combine(s.DataFolder, "banner2")); i++) Thread.Sleep(50); // both images fetched
 		s.Send("click Main/Notice/EventNotice");
 		s.WaitFor("WebView: " + s.Web.Url + "event/1");
@@ -57,12 +47,12 @@ public class Issue3Tests
 		s.Send("click Main/Notice/EventNotice/Btn_Close");
 		Assert.Contains("Main/Notice [NoticeView]", s.Show()); // the second banner
 		s.Send("click Main/Notice/EventNotice/Btn_Close");
-		var lobby = Until(s, "Main/Lobby/NotChild/UserInfo/Coin: 4,321");
+		var lobby = s.ShowUntil("Main/Lobby/NotChild/UserInfo/Coin: 4,321");
 		Assert.Contains("Main/Lobby/NotChild/UserInfo/Ticket: 7", lobby);
 		Assert.DoesNotContain("Main/Notice [NoticeView]", lobby);
 
 		s.Launch().WaitFor("LoginView GoLobby"); // "don't show today": straight to the lobby
-		var again = Until(s, "Main/Lobby [LobbyView]");
+		var again = s.ShowUntil("Main/Lobby [LobbyView]");
 		Assert.DoesNotContain("Main/Notice", again);
 		Assert.Equal(record.Id, s.Web.Users.Values.Single().Id);
 		Assert.DoesNotContain("Error:", s.Output);
@@ -80,7 +70,7 @@ public class Issue3Tests
 		s.Web.Verify = answer == "verify" ? 0 : 1;
 		if (answer.Contains('.')) s.Web.Version = answer;
 		s.Launch();
-		Until(s, message);
+		s.ShowUntil(message);
 		s.Send("wait 1");
 		s.Show();
 		Assert.DoesNotContain(nextStep, s.Output);
@@ -104,7 +94,7 @@ public class Issue3Tests
 		s.Web.Delay = 1500;
 		s.Launch().WaitFor("LoginView CheckServerProcess");
 		s.Send("key Escape");
-		Until(s, "ViewManager/MessageBox/MessageText: Quit the game?");
+		s.ShowUntil("ViewManager/MessageBox/MessageText: Quit the game?");
 		s.Send("click ViewManager/MessageBox/CancelButton");
 		Assert.DoesNotContain("ViewManager/MessageBox", s.Show());
 		s.WaitFor("LoginView GoTuto"); // the chain goes on
@@ -112,9 +102,9 @@ public class Issue3Tests
 		s.Web.Delay = 0;
 		s.Web.Notices.Clear();
 		s.Launch();
-		Until(s, "Main/Lobby [LobbyView]");
+		s.ShowUntil("Main/Lobby [LobbyView]");
 		s.Send("key Escape");
-		Until(s, "ViewManager/MessageBox/MessageText: Quit the game?");
+		s.ShowUntil("ViewManager/MessageBox/MessageText: Quit the game?");
 	}
 }
 

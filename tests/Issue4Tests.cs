@@ -34,18 +34,6 @@ public class Issue4Tests
 		return int.Parse(Regex.Match(screen, @"UserInfo/Ticket: (\d+)").Groups[1].Value);
 	}
 
-	// The screen once it shows the text (the game answers through the servers in its own time).
-	static string ShowUntil(HostSession s, string text)
-	{
-		for (int i = 0; i < 40; i++, s.Send("wait 0.25"))
-		{
-			string screen = s.Show();
-			if (screen.Contains(text)) return screen;
-		}
-		Assert.Fail("no \"" + text + "\" on the screen:\n" + s.Show());
-		return null;
-	}
-
 	// A mark is a bare sprite: a tap on it tells whether it is up.
 	static bool IsShown(HostSession s, string path)
 	{
@@ -57,7 +45,7 @@ public class Issue4Tests
 	public void HeaderCountsTicketsUpEachIntervalUntilMax()
 	{
 		using var s = Lobby((h, u) => { h.Web.ChargeTime = 3; u.Data["TICKET"] = "4"; u.Data["HEART_REGEN_AT"] = Now(); });
-		string screen = ShowUntil(s, "UserInfo/TicketTimer: ");
+		string screen = s.ShowUntil("UserInfo/TicketTimer: ");
 		Assert.Contains("UserInfo/Coin: 300", screen);
 		Assert.InRange(Tickets(screen), 4, 8);
 		Assert.Matches(@"UserInfo/TicketTimer: 00:0[0-3]", screen);
@@ -65,7 +53,7 @@ public class Issue4Tests
 		for (int i = 0; i < 20 && Tickets(s.Show()) <= Tickets(screen); i++) s.Send("wait 0.25"); // the game clock may lag
 		Assert.True(Tickets(s.Show()) > Tickets(screen));
 		s.Send("wait 15");
-		ShowUntil(s, "UserInfo/Ticket: 10");
+		s.ShowUntil("UserInfo/Ticket: 10");
 		Assert.False(IsShown(s, "Main/Lobby/NotChild/UserInfo/TicketTimer"));
 		Assert.True(IsShown(s, "Main/Lobby/NotChild/UserInfo/TicketTimer_max"));
 	}
@@ -143,7 +131,7 @@ public class Issue4Tests
 		s.Send(Menu + "Btn_Message");
 		Assert.Contains("Message/ScrollView/MessageItem(Clone)/Label_Amount: 500 coins", s.Show());
 		s.Send("click Main/Lobby/Message/ScrollView/MessageItem(Clone)/Btn_Accept");
-		string screen = ShowUntil(s, "MessageText: You received the present");
+		string screen = s.ShowUntil("MessageText: You received the present");
 		Assert.Contains("UserInfo/Coin: 800", screen);
 		Assert.Contains("Message/Label_Empty: You have no messages", screen);
 		Assert.Equal(800, user.Coin);
@@ -157,7 +145,7 @@ public class Issue4Tests
 		using var s = Lobby((h, u) => guest = u);
 		Assert.False(IsShown(s, "Main/Lobby/Popup_Attendance"));
 		s.Send(FacebookLogin);
-		Assert.Contains("Popup_Attendance/items/item_0/amount: 1 tickets", ShowUntil(s, "MessageText: Today's attendance present has been given"));
+		Assert.Contains("Popup_Attendance/items/item_0/amount: 1 tickets", s.ShowUntil("MessageText: Today's attendance present has been given"));
 		Assert.Equal("1", s.Web.Users[FB.User.Id].Data["ATTENDANCE_DAY"]);
 		s.Send("send Main/Lobby/Popup_Attendance OnClickClose");
 		s.Send(Confirm);
@@ -208,7 +196,7 @@ public class Issue4Tests
 		});
 		Assert.Contains("Friend/Label_description: Log in to see the friends ranking", s.Show());
 		s.Send(FacebookLogin);
-		ShowUntil(s, "MessageText: Today's attendance present");
+		s.ShowUntil("MessageText: Today's attendance present");
 		s.Send("send Main/Lobby/Popup_Attendance OnClickClose");
 		s.Send(Confirm);
 		string screen = s.Show();
@@ -242,18 +230,18 @@ public class Issue4Tests
 		s.Send(Stamp + "4/Button");
 		s.Send(Menu + "Btn_GameReady");
 		s.Send("click Main/Lobby/Popup_GameReady/Btn_JoinRoom");
-		ShowUntil(s, "Main/Play [PlayView]");
+		s.ShowUntil("Main/Play [PlayView]");
 		s.Send("wait 5");
 		for (int i = 0; i < 40 && !s.Show().Contains("Popup/CoinText"); i++) // claimed once a line is stamped
 			foreach (var c in new[] { "click Main/Play/TicketContainerRow/TicketL0/Btn_Bingo", "wait 0.5" }) s.Send(c);
-		ShowUntil(s, "Popup/CoinText");
+		s.ShowUntil("Popup/CoinText");
 		s.Send("wait 3");
 		s.Send("click Main/Play/Popup");
-		ShowUntil(s, "MessageText: Write a review and get 500 gold as a present");
+		s.ShowUntil("MessageText: Write a review and get 500 gold as a present");
 		s.Send(Confirm);
 		s.WaitFor("OpenURL: market://");
 		s.Send("send Main/Lobby OnApplicationFocus true");
-		ShowUntil(s, "MessageText: You wrote a review and got the reward");
+		s.ShowUntil("MessageText: You wrote a review and got the reward");
 		Assert.Equal("2", user.Data["EXT_INFO"]);
 		s.Send(Confirm);
 		s.Send(Menu + "Btn_Message");
@@ -267,7 +255,7 @@ public class Issue4Tests
 	{
 		Server.WebServer.User user = null;
 		using var s = Lobby((h, u) => { user = u; h.Web.ChargeTime = 300; u.Data["TICKET"] = "2"; u.Data["HEART_REGEN_AT"] = Now(-950); });
-		string screen = ShowUntil(s, "UserInfo/TicketTimer: ");
+		string screen = s.ShowUntil("UserInfo/TicketTimer: ");
 		Assert.Equal(5, Tickets(screen));
 		Assert.Matches(@"UserInfo/TicketTimer: 04:(0\d|10)", screen);
 		Assert.Equal(5, user.Ticket);

@@ -31,15 +31,6 @@ public class Issue5Tests
 		return s.Show();
 	}
 
-	// The screen once it shows the text (the web server answers in its own time).
-	static string Until(HostSession s, string text)
-	{
-		for (int i = 0; i < 80; i++, s.Send("wait 0.25"))
-			if (s.Show() is var screen && screen.Contains(text)) return screen;
-		Assert.Fail("no \"" + text + "\" on the screen:\n" + s.Show());
-		return null;
-	}
-
 	static string Record(Server.WebServer web) { lock (web.Users) return string.Join(",", Player(web).Data.Select(d => d.Key + "=" + d.Value)); }
 
 	// Runs the commands that start a draw; once its prize is in the player's record and the game has
@@ -70,7 +61,7 @@ public class Issue5Tests
 	{
 		using var s = Lobby();
 		Play(s, "click Main/Lobby/NotChild/Menu/Btn_Store", "click " + Store + "Buttons/Button_Ticket", "click " + Store + "Buttons/Button_Item", BuyTornado, Ok);
-		var screen = Until(s, "MessageText: Purchase complete");
+		var screen = s.ShowUntil("MessageText: Purchase complete");
 		Assert.Contains("MessageText: Purchase complete", screen);
 		Assert.Contains("UserInfo/Coin: 225", screen);
 		Assert.Equal(225, Player(s.Web).Coin);
@@ -156,9 +147,9 @@ public class Issue5Tests
 		// 150 coins: two tornadoes at 75, the last one leaving 0, then a third is refused and the coin tab opens.
 		using var s = Lobby(web => web.NewCoin = 150);
 		Play(s, "click Main/Lobby/NotChild/Menu/Btn_Store", BuyTornado, Ok);
-		Until(s, "MessageText: Purchase complete");
+		s.ShowUntil("MessageText: Purchase complete");
 		Play(s, Ok, BuyTornado, Ok);
-		Until(s, "MessageText: Purchase complete");
+		s.ShowUntil("MessageText: Purchase complete");
 		Play(s, Ok);
 		Assert.Equal((0L, "5_3_3"), (Player(s.Web).Coin, Player(s.Web).Data["ATTACK_ITEM"]));
 		var screen = Play(s, BuyTornado, Ok, "wait 1");

@@ -41,15 +41,6 @@ public class Issue6Tests
 		}
 	}
 
-	// The screen once it shows the text (the servers answer in their own time).
-	static string ShowUntil(HostSession s, string text)
-	{
-		for (int i = 0; i < 80; i++, s.Send("wait 0.25"))
-			if (s.Show() is var screen && screen.Contains(text)) return screen;
-		Assert.Fail("no \"" + text + "\" on the screen:\n" + s.Show());
-		return null;
-	}
-
 	static string[] FromClient(List<string> tcp)
 	{
 		lock (tcp) return tcp.Where(l => l.Contains(" -> 0x")).Select(l => l.Substring(l.IndexOf("0x"))).ToArray();
@@ -71,7 +62,7 @@ public class Issue6Tests
 		Assert.DoesNotContain("S2C_START_GAME", s.Output);
 
 		s.WaitFor("S2C_START_GAME");
-		var cards = ShowUntil(s, "GameRoom/UserTable/UserInfo7/Label_Name: ");    // the cards flip in one by one
+		var cards = s.ShowUntil("GameRoom/UserTable/UserInfo7/Label_Name: ");    // the cards flip in one by one
 		for (int i = 0; i < 8; i++) Assert.Contains("GameRoom/UserTable/UserInfo" + i + "/Label_Name: ", cards);
 		var log = s.Output;
 		Assert.Equal(7, log.Split('\n').Count(l => l.Contains("S2C_JOIN_USER")));
@@ -112,7 +103,7 @@ public class Issue6Tests
 		using var s = Lobby(tcp, x => x.Web.NewTicket = 1);
 		s.Send("click " + Ready);
 		s.Send("click " + Join);      // two tickets in the easy room
-		ShowUntil(s, "MessageText: Not enough tickets. Buy tickets?");
+		s.ShowUntil("MessageText: Not enough tickets. Buy tickets?");
 		s.Send("click " + Confirm);
 		s.Send("wait 0.5");
 		var store = s.Show();
@@ -123,7 +114,7 @@ public class Issue6Tests
 		s.Web.TerminateMessage = "Bingo closes today";
 		s.Send("click " + Ready);
 		s.Send("click " + Join);
-		ShowUntil(s, "MessageText: Bingo closes today");
+		s.ShowUntil("MessageText: Bingo closes today");
 		s.Send("click " + Confirm);
 		Assert.True(s.Exited(5));
 		Assert.Empty(FromClient(tcp));
@@ -145,7 +136,7 @@ public class Issue6Tests
 		lock (tcp) Assert.Contains(tcp, l => l.Contains("<- 0x3011"));
 
 		s.Game.Stop();
-		ShowUntil(s, "MessageText: The network is unstable. Please try again later.");
+		s.ShowUntil("MessageText: The network is unstable. Please try again later.");
 		s.Send("click " + Confirm);
 		s.Send("wait 0.5");
 		var lobby = s.Show();

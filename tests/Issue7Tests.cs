@@ -34,16 +34,8 @@ public class Issue7Tests
 		s.Send("click Main/Lobby/NotChild/Menu/Btn_GameReady");
 		if (oneCard) s.Send("click Main/Lobby/Popup_GameReady/Btn_Ticket0");
 		s.Send("click Main/Lobby/Popup_GameReady/Btn_JoinRoom");
-		ShowUntil(s, "Main/Play [PlayView]");
+		s.ShowUntil("Main/Play [PlayView]");
 		return s;
-	}
-
-	static string ShowUntil(HostSession s, string text, double seconds = 15)
-	{
-		for (int i = 0; i < seconds * 4; i++, s.Send("wait 0.25"))
-			if (s.Show() is var screen && screen.Contains(text)) return screen;
-		Assert.Fail("no \"" + text + "\" on the screen:\n" + s.Show());
-		return null;
 	}
 
 	// Frames the game server sent (<-) or got (->), e.g. "-> 0x6901" (MARKNUMBER).
@@ -64,7 +56,7 @@ public class Issue7Tests
 	static long Prize(HostSession s)
 	{
 		// Once counted up: the count's looping sound over and the text past its starting 0.
-		string screen = ShowUntil(s, "Popup/CoinText");
+		string screen = s.ShowUntil("Popup/CoinText");
 		for (int i = 0; i < 40 && (screen.Contains("05_fx_bingo_coin_count [playing]") || screen.Contains("Popup/CoinText: 0\n")); i++, s.Send("wait 0.25"))
 			screen = s.Show();
 		return long.Parse(Regex.Match(screen, @"Popup/CoinText: (\d+)").Groups[1].Value);
@@ -103,7 +95,7 @@ public class Issue7Tests
 	static void BackToLobby(HostSession s, long coin)
 	{
 		s.Send("click Main/Play/Popup");
-		string lobby = ShowUntil(s, "Main/Lobby [LobbyView]");
+		string lobby = s.ShowUntil("Main/Lobby [LobbyView]");
 		Assert.Contains("SoundManager/Sounds/01_bgm_lobby [playing]", lobby);
 		Assert.Contains("UserInfo/Coin: " + coin, lobby);
 		Assert.Equal(coin, User(s).Coin);
@@ -113,10 +105,10 @@ public class Issue7Tests
 	public void GameStartsWithTheChosenCardsPaysTheTicketsAndCallsBalls()
 	{
 		using var s = Join(oneCard: true);
-		string screen = ShowUntil(s, "BallMachine/Ball(Clone)/Number: ");
+		string screen = s.ShowUntil("BallMachine/Ball(Clone)/Number: ");
 		Assert.Equal(24, Cards(screen).Count);      // TicketL0 only; the free centre has no number
 		Assert.DoesNotContain("TicketR0/", screen);
-		ShowUntil(s, "Main/Play/UserInfo/Ticket: 9");    // once the web server has taken the stake
+		s.ShowUntil("Main/Play/UserInfo/Ticket: 9");    // once the web server has taken the stake
 		Assert.Equal(9, User(s).Ticket);
 		Assert.Contains("SoundManager/Sounds/01_bgm_game_first [playing]", screen);
 	}
@@ -125,7 +117,7 @@ public class Issue7Tests
 	public void MarkingCalledNumbersGuessesAndOthersMarks()
 	{
 		using var s = Join((h, u) => h.Game.NumberInterval = 1);
-		string screen = ShowUntil(s, "BallMachine/Ball(Clone)/Number: ");
+		string screen = s.ShowUntil("BallMachine/Ball(Clone)/Number: ");
 		var balls = new HashSet<int>(Balls(screen));
 		var cards = Cards(screen);
 
@@ -133,7 +125,7 @@ public class Issue7Tests
 		string guess = cards.First(c => !balls.Contains(c.Value)).Key;
 		s.Send(Cell + guess);
 		s.Send("wait 0.3");
-		ShowUntil(s, Row + guess + "_back (08[stamp]_wood_mark)");
+		s.ShowUntil(Row + guess + "_back (08[stamp]_wood_mark)");
 		s.Send(Cell + guess);
 		Assert.DoesNotContain(Row + guess + "_back", s.Show());
 		Assert.Equal(0, ServerSaw("-> 0x6901"));
@@ -196,7 +188,7 @@ public class Issue7Tests
 	public void AnothersBingoEndsTheGameWithTheConsolationPrize()
 	{
 		using var s = Join((h, u) => (h.Game.BotsCallBingo, h.Game.NumberInterval, h.Web.FreeChargeO) = (true, 0.05, 70));
-		ShowUntil(s, "Popup/CoinText", 30);
+		s.ShowUntil("Popup/CoinText", 30);
 		WaitServer("<- 0x7202 bot");
 		s.Send("wait 2");
 		// mO 70 % of the pool (every card in the room x cost 1 x mT 10), a seventh of it at level 0:
@@ -222,7 +214,7 @@ public class Issue7Tests
 		s.Send("click Main/Play/Attack/Btn_Ice");
 		s.Send("click Main/Play/Table/First/Frame/Action_Btn");
 		WaitServer("<- 0x7002 0");
-		ShowUntil(s, "Attack/IceCountText: 2");
+		s.ShowUntil("Attack/IceCountText: 2");
 
 		// The third attack, a tornado, lands: the same numbers change places, the marks go to the server.
 		WaitServer("-> 0x7004");
@@ -246,7 +238,7 @@ public class Issue7Tests
 		using var s = Join();
 		s.Send("click Main/Play/Btn_Exit");
 		s.Send(Confirm);
-		string lobby = ShowUntil(s, "Main/Lobby/LobbyRoom [LobbyRoomView]");
+		string lobby = s.ShowUntil("Main/Lobby/LobbyRoom [LobbyRoomView]");
 		Assert.DoesNotContain("Main/Play", lobby);
 		Assert.Contains("SoundManager/Sounds/01_bgm_lobby [playing]", lobby);
 		Assert.Equal(1, ServerSaw("-> 0x2004"));

@@ -6,24 +6,11 @@ using Xunit;
 [Collection("host")]
 public class Issue8Tests
 {
-	// Shows the screen until it holds the text (the steps fade in over about a second or more).
-	static string Until(HostSession s, string text, int tries = 40)
-	{
-		for (int i = 0; i < tries; i++)
-		{
-			var screen = s.Show();
-			if (screen.Contains(text)) return screen;
-			Thread.Sleep(250);
-		}
-		Assert.Fail("screen never showed \"" + text + "\"; output:\n" + s.Output);
-		return null;
-	}
-
 	static HostSession StartTutorial()
 	{
 		var s = new HostSession().Launch();
 		s.WaitFor("LoginView GoTuto", 30);
-		Until(s, "TutoMain/StepUI/Text_0: Starting the tutorial.");
+		s.ShowUntil("TutoMain/StepUI/Text_0: Starting the tutorial.");
 		return s;
 	}
 
@@ -34,15 +21,15 @@ public class Issue8Tests
 		foreach (var text in new[] { "first press the \"Get Ready\" button", "Choose the room level.", "Choose the number of cards", "\"Enter Game Room\" button" })
 		{
 			s.Send("send TutoMain OnStep");
-			Until(s, text);
+			s.ShowUntil(text);
 		}
 		s.Send("send TutoMain OnStep");
-		var room = Until(s, "UserInfo7/Label_Name: Player 7");
+		var room = s.ShowUntil("UserInfo7/Label_Name: Player 7");
 		Assert.Contains("TutoMain/TutoLobby/GameRoom [TutoGameRoomView]", room);
 		Assert.Contains("UserInfo0/Label_Name: me", room);
 		Assert.Contains("TutoMain/Step5/Text_0: As soon as every player has entered", room);
 		// Step 5 moves on by itself to the play tutorial.
-		Until(s, "TutoPlay/StepUI/Text_0: Now let us explain how the game is played.", 120);
+		s.ShowUntil("TutoPlay/StepUI/Text_0: Now let us explain how the game is played.", 30);
 		Assert.DoesNotContain("Error:", s.Output);
 	}
 
@@ -51,7 +38,7 @@ public class Issue8Tests
 	{
 		using var s = StartTutorial();
 		for (int i = 0; i < 5; i++) { s.Send("send TutoMain OnStep"); s.Send("wait 0.3"); }
-		Until(s, "TutoPlay/StepUI/Text_0: Now let us explain how the game is played.", 120);
+		s.ShowUntil("TutoPlay/StepUI/Text_0: Now let us explain how the game is played.", 30);
 		var steps = new[]
 		{
 			"Ball(Clone)/Number: 26",                          // 1: a ball, its cell to stamp
@@ -70,11 +57,12 @@ public class Issue8Tests
 		foreach (var text in steps)
 		{
 			s.Send("send TutoPlay OnStep");
-			Until(s, text);
+			s.ShowUntil(text);
+			s.ShowUntil("TutoPlay/StepUI/Text_0: ");        // the step is set up (its panel last), ready for the next tap
 		}
 		Assert.Contains("TutoPlay/TutoPlay/Attack/TornadoCountText: 0", s.Show()); // spent on "First"
 		s.Send("send TutoPlay OnStep");
-		Until(s, "Main/Notice [NoticeView]", 120);
+		s.ShowUntil("Main/Notice [NoticeView]", 30);
 		Assert.DoesNotContain("Error:", s.Output);
 		s.Quit();
 		Runtime.DataPath = s.DataFolder;

@@ -39,6 +39,7 @@ public class Issue8Tests
 		using var s = StartTutorial();
 		for (int i = 0; i < 5; i++) { s.Send("send TutoMain OnStep"); s.Send("wait 0.3"); }
 		s.ShowUntil("TutoPlay/StepUI/Text_0: Now let us explain how the game is played.", 30);
+		s.Send("wait 1.5");                                    // step 0's panel opens 1 s in; the scene shows its text before that
 		var steps = new[]
 		{
 			"Ball(Clone)/Number: 26",                          // 1: a ball, its cell to stamp

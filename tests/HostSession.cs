@@ -12,6 +12,8 @@ public sealed class HostSession : IDisposable
 	public readonly Server.WebServer Web = new Server.WebServer();
 	public readonly Server.GameServer Game = new Server.GameServer();
 	public readonly string DataFolder;
+	// True: the host starts its own servers, as with the README's start command.
+	public bool OwnServers;
 	readonly List<string> mLines = new List<string>();
 	Process mProcess;
 
@@ -29,7 +31,7 @@ public sealed class HostSession : IDisposable
 		lock (mLines) mLines.Clear();
 		var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = AppContext.BaseDirectory };
 		foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--data", DataFolder, "--web", Web.Url, "--game", Game.Port.ToString() })
-			info.ArgumentList.Add(arg);
+			if (info.ArgumentList.Count < 3 || !OwnServers) info.ArgumentList.Add(arg);
 		mProcess = Process.Start(info);
 		mProcess.OutputDataReceived += (s, e) => { if (e.Data != null) lock (mLines) mLines.Add(e.Data); };
 		mProcess.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (mLines) mLines.Add(e.Data); };

@@ -39,7 +39,7 @@ public class Issue3Tests
 
 		s.Launch().WaitFor("LoginView GoLobby");
 		s.ShowUntil("Main/Notice [NoticeView]");
-		for (int i = 0; i < 200 && !File.Exists(Path.Combine(s.DataFolder, "banner2")); i++) Thread.Sleep(50); // both images fetched
+		for (int i = 0; i < 200 && !File.Exists(Path.Combine(s.DataFolder, "files", "banner2")); i++) Thread.Sleep(50); // both images fetched
 		s.Send("click Main/Notice/EventNotice");
 		s.WaitFor("WebView: " + s.Web.Url + "event/1");
 		s.Send("key Escape");

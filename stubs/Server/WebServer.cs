@@ -15,7 +15,7 @@ using System.Web;
 namespace Server
 {
 	// Answers one form post per ServerProcess method with {"status":0,"list":{...}} built from the
-	// per-user records kept in memory. Public fields are the settings that steer the game's branches.
+	// per-user records, kept in memory and, where UsersFile is set, in that file. Public fields are the settings that steer the game's branches.
 	public class WebServer
 	{
 		public class Banner
@@ -90,6 +90,8 @@ namespace Server
 		};
 
 		public readonly Dictionary<string, User> Users = new Dictionary<string, User>();
+		// The JSON file the players are kept in (null: memory only): loaded at Start, saved after each answer.
+		public string UsersFile;
 		public int Port { get; }
 		public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
 
@@ -97,6 +99,7 @@ namespace Server
 		readonly Random mRandom = new Random();
 		int mGuestCount;
 		static readonly JsonSerializerOptions sJson = new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+		static readonly JsonSerializerOptions sFile = new JsonSerializerOptions { IncludeFields = true, IgnoreReadOnlyProperties = true };
 
 		public WebServer(int port = 0)
 		{
@@ -115,6 +118,9 @@ namespace Server
 
 		public void Start()
 		{
+			if (UsersFile != null && File.Exists(UsersFile))
+				foreach (var u in JsonSerializer.Deserialize<Dictionary<string, User>>(File.ReadAllText(UsersFile), sFile))
+					Users[u.Key] = u.Value;
 			mListener.Start();
 			Task.Run(async () =>
 			{
@@ -182,7 +188,11 @@ namespace Server
 					var form = HttpUtility.ParseQueryString(text);
 					object reply;
 					lock (Users)
+					{
 						reply = Answer(path, form);
+						if (UsersFile != null)
+							File.WriteAllText(UsersFile, JsonSerializer.Serialize(Users, sFile));
+					}
 					if (reply == null)
 						code = 404;
 					body = Encoding.UTF8.GetBytes(reply == null ? "not found" : JsonSerializer.Serialize(reply, sJson));

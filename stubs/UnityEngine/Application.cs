@@ -7,7 +7,8 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static string persistentDataPath { get { return Runtime.DataPath; } }
+		// The app's files folder inside the data folder, as on the phone, where PlayerPrefs and the device id are elsewhere.
+		public static string persistentDataPath { get { return System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Runtime.DataPath, "files")).FullName; } }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }

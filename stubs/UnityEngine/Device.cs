@@ -32,7 +32,7 @@ namespace UnityEngine
 			{
 				lock (typeof(SystemInfo))
 				{
-					string dir = Application.persistentDataPath;
+					string dir = Runtime.DataPath;
 					if (id != null && idFolder == dir) return id;
 					string file = Path.Combine(dir, "device_id.txt");
 					if (File.Exists(file)) id = File.ReadAllText(file).Trim();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's PlayerPrefs: kept in "playerprefs.json" in Application.persistentDataPath.
+// Stand-in for Unity's PlayerPrefs: kept in "playerprefs.json" in the data folder (Runtime.DataPath), beside the app's files.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -16,7 +16,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				string dir = Application.persistentDataPath;
+				string dir = Runtime.DataPath;
 				if (values == null || loadedFrom != dir)
 				{
 					string file = Path.Combine(dir, "playerprefs.json");
@@ -50,7 +50,7 @@ namespace UnityEngine
 		{
 			lock (typeof(PlayerPrefs))
 			{
-				string dir = Application.persistentDataPath;
+				string dir = Runtime.DataPath;
 				Directory.CreateDirectory(dir);
 				File.WriteAllText(Path.Combine(dir, "playerprefs.json"), JsonSerializer.Serialize(Values));
 			}

@@ -12,21 +12,21 @@ public static class Scenes
 	{
 		Runtime.RegisterScene("Intro", () => Build<IntroView>("Intro"));
 		Runtime.RegisterScene("Entry", () => Build<EntryRoot>("Entry", ("Login", typeof(LoginView), true)));
-		Runtime.RegisterScene("Main", () => WireNotice(Build<MainRoot>("Main",
+		Runtime.RegisterScene("Main", () => WireMain(Build<MainRoot>("Main",
 			("Lobby", typeof(LobbyView), false), ("Lobby/LobbyRoom", typeof(LobbyRoomView), false),
 			("Lobby/GameRoom", typeof(GameRoomView), false), ("Lobby/Store", typeof(StoreView), false),
 			("Lobby/Option", typeof(OptionView), false), ("Lobby/Message", typeof(MessageView), false),
 			("Lobby/Popup_GameReady", null, false), ("Lobby/Popup_Attendance", typeof(AttendancePopup), false),
-			("Lobby/Popup_Gotcha", typeof(GotchaPopup), false),
+			("Lobby/Popup_Gotcha", typeof(GotchaPopup), false), ("Lobby/Option/LanguagePopup", null, false),
 			("Notice", typeof(NoticeView), false), ("Play", typeof(PlayView), false),
 			("Play/Table", typeof(Table), true), ("Play/Table/BallMachine", typeof(BallMachine), true),
 			("Play/Power", PlayInfo, true))));
-		Runtime.RegisterScene("TutoMain", () => Build<TutoMain>("TutoMain",
+		Runtime.RegisterScene("TutoMain", () => WireSteps(Build<TutoMain>("TutoMain",
 			("TutoLobby", typeof(TutoLobbyView), false), ("TutoLobby/LobbyRoom", typeof(TutoLobbyRoomView), false),
-			("TutoLobby/GameRoom", typeof(TutoGameRoomView), false)));
-		Runtime.RegisterScene("TutoPlay", () => Build<TutoPlay>("TutoPlay",
+			("TutoLobby/GameRoom", typeof(TutoGameRoomView), false))));
+		Runtime.RegisterScene("TutoPlay", () => WireSteps(Build<TutoPlay>("TutoPlay",
 			("TutoPlay", typeof(TutoPlayView), false), ("TutoPlay/Table", typeof(Table), true),
-			("TutoPlay/Table/BallMachine", typeof(BallMachine), true)));
+			("TutoPlay/Table/BallMachine", typeof(BallMachine), true))));
 	}
 
 	// Builds the root inactive, so that every Awake and OnEnable runs once the whole scene is there.
@@ -46,12 +46,26 @@ public static class Scenes
 		return root;
 	}
 
-	// The notice's close button and its "don't show today" toggle, as the scene wires them.
-	static void WireNotice(GameObject main)
+	// The tutorial's step buttons, which the steps place over what each asks for: a tap moves it on.
+	static void WireSteps(GameObject root)
+	{
+		Button(root, "StepUI/AlphaButton", "OnStep");
+		Button(root, "StepUI/ImageButton", "OnStep");
+	}
+
+	// The notice's close button and its "don't show today" toggle, the gotcha's capsule and the toggle
+	// groups, as the scene wires them.
+	static void WireMain(GameObject main)
 	{
 		var notice = main.transform.FindChild("Notice").GetComponent<NoticeView>();
 		notice.transform.FindChild("EventNotice/Btn_Close").GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(notice, "OnClickClose"));
 		notice.transform.FindChild("EventViewBottomBar/Btn_NotShow").GetComponent<UIToggle>().onChange.Add(new EventDelegate(notice, "OnCheckShow"));
+		Button(main.transform.FindChild("Lobby/Popup_Gotcha").gameObject, "frame/button_open", "OnClickBall");
+		foreach (var (group, paths) in new[] { (1, "Lobby/Popup_GameReady/Btn_Ticket0 Lobby/Popup_GameReady/Btn_Ticket1"),
+			(2, "Lobby/Popup_GameReady/Btn_Easy Lobby/Popup_GameReady/Btn_Normal Lobby/Popup_GameReady/Btn_Hard"),
+			(3, "Lobby/Option/LanguagePopup/Content/toggle_eng Lobby/Option/LanguagePopup/Content/toggle_kor Lobby/Option/LanguagePopup/Content/toggle_jpn") })
+			foreach (var path in paths.Split(' '))
+				main.transform.FindChild(path).GetComponent<UIToggle>().group = group;
 	}
 
 	public static void BuildViewManager()

@@ -77,7 +77,10 @@ public class Issue4Tests
 		Assert.Contains("Popup_GameReady/Btn_Ticket1/Count: 2", ready);
 		s.Send("click Main/Lobby/Popup_GameReady/Btn_Normal");
 		s.Send("click Main/Lobby/Popup_GameReady/Btn_Ticket0");
-		Assert.Contains("Popup_GameReady/Btn_Ticket1/Count: 6", s.Show());
+		ready = s.Show();
+		Assert.Contains("Popup_GameReady/Btn_Ticket1/Count: 6", ready);
+		Assert.Contains("Popup_GameReady/Btn_Normal [on]", ready);  // one of a group on, a tap leaves it on
+		Assert.Contains("Popup_GameReady/Btn_Easy [off]", ready);
 
 		s.Launch().WaitFor("StartRewardPopup");
 		s.Send(Menu + "Btn_GameReady");

@@ -42,8 +42,8 @@ public class Issue5Tests
 		foreach (var c in start) s.Send(c);
 		for (int i = 0; i < 80 && (Record(s.Web) == before || !Play(s, "click ViewManager/Loading").Contains("no active object at ViewManager/Loading")); i++)
 			Play(s, "wait 0.25");
-		return Play(s, new[] { "OnAnimationState 0", "OnAnimationState 1", "OnAnimationState 2", "OnAnimationState 4", "OnAnimationState 5",
-			"OnAnimationState 6", "OnClickBall", "OnAnimationState 8", "OnAnimationState 9" }.Select(e => "send " + Gotcha + " " + e).Concat(rest).ToArray());
+		return Play(s, new[] { "0", "1", "2", "4", "5", "6" }.Select(e => "send " + Gotcha + " OnAnimationState " + e).Append("click " + Gotcha + "/frame/button_open")
+			.Concat(new[] { "8", "9" }.Select(e => "send " + Gotcha + " OnAnimationState " + e)).Concat(rest).ToArray());
 	}
 
 	// Waits until the lobby's gotcha button has dropped its Free badge (the ad check runs each second),

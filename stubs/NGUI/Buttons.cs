@@ -131,6 +131,9 @@ public class UIToggle : MonoBehaviour
 {
 	public static UIToggle current;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	// Toggles of one group (0: none) are exclusive: turning one on turns the others of its group off,
+	// and one is turned off only by another.
+	public int group;
 	bool mValue;
 
 	// Setting a new value runs onChange.
@@ -139,13 +142,22 @@ public class UIToggle : MonoBehaviour
 		get { return mValue; }
 		set
 		{
-			if (mValue == value) return;
-			mValue = value;
-			UIToggle prev = current;
-			current = this;
-			EventDelegate.Execute(onChange);
-			current = prev;
+			if (group != 0 && !value) return;
+			if (group != 0)
+				foreach (UIToggle other in FindObjectsOfType<UIToggle>())
+					if (other != this && other.group == group) other.Set(false);
+			Set(value);
 		}
+	}
+
+	void Set(bool state)
+	{
+		if (mValue == state) return;
+		mValue = state;
+		UIToggle prev = current;
+		current = this;
+		EventDelegate.Execute(onChange);
+		current = prev;
 	}
 
 	public void OnClick()

@@ -225,13 +225,12 @@ public class PlayView : ViewBase
 			DrawUserMarks((uint)param[0], (ushort[])param[1], (ushort[])param[2]);
 			break;
 		case (int)UPDATE_METD.OK_LEAVE_ROOM:
-			// Clears the balls, the peers and the counters; the room is over.
-			GetPlayDocument().OnClearData();
-
-			// Opening Lobby closes this view (CloseView closes the cards).
-			ViewManager.Instance().ActivieView("Lobby");
-			ViewManager.Instance().ShowChildView("Lobby", "LobbyRoom");
-			SoundManager.Instance.PlayBGM(SoundData.BGM_LOBBY);
+			// The attack items left are saved before the lobby shows them; a finished game's result
+			// has saved them already.
+			if(mIsResultSaved)
+				BackToLobby();
+			else
+				UserData.Instance.SendItem(GetPlayDocument().mDocumentItemDatas, BackToLobby);
 			break;
 		case (int)UPDATE_METD.SAY_NUMBER:
 			// BallMachine reads the level for the next ball's interval.
@@ -249,6 +248,17 @@ public class PlayView : ViewBase
 				table.SetVisibleAttackBtns(true);
 			break;
 		}
+	}
+
+	private void BackToLobby()
+	{
+		// Clears the balls, the peers and the counters; the room is over.
+		GetPlayDocument().OnClearData();
+
+		// Opening Lobby closes this view (CloseView closes the cards).
+		ViewManager.Instance().ActivieView("Lobby");
+		ViewManager.Instance().ShowChildView("Lobby", "LobbyRoom");
+		SoundManager.Instance.PlayBGM(SoundData.BGM_LOBBY);
 	}
 
 	private void DrawUserMarks(uint netId, ushort[] left, ushort[] right)

@@ -82,10 +82,16 @@ public class Issue7Tests
 		return null;
 	}
 
-	// Marks and claims (both cards) until a line makes the bingo, and reads the counted prize.
+	// Marks until a card holds a line ("TicketL0/B_3": column B, row 3), claims it once, and reads the
+	// counted prize.
 	static long WinBingo(HostSession s)
 	{
-		MarkCalled(s, new HashSet<string>(), screen => screen.Contains("Popup/CoinText"), Cell + "TicketL0/Btn_Bingo", Cell + "TicketR0/Btn_Bingo");
+		var marked = new HashSet<string>();
+		string card = null;
+		MarkCalled(s, marked, screen => (card = new[] { "TicketL0", "TicketR0" }.FirstOrDefault(c => Issue7RuleTests.Card(marked.Where(m => m.StartsWith(c))
+			.Select(m => (m[m.Length - 1] - '0', "BINGO".IndexOf(m[c.Length + 1]))).ToArray()).checkBingo())) != null);
+		s.Send(Cell + card + "/Btn_Bingo");
+		s.ShowUntil("Popup/CoinText");
 		s.Send("wait 2");
 		return Prize(s);
 	}
@@ -233,15 +239,23 @@ public class Issue7Tests
 	}
 
 	[Fact]
-	public void LeavingMidGameGoesBackToTheLobby()
+	public void LeavingMidGameSavesTheItemsSpentAndGoesBackToTheLobby()
 	{
-		using var s = Join();
+		using var s = Join((h, u) => h.Game.BotDefenceChance = 0);
+		s.Send("click Main/Play/Attack/Btn_Ice");
+		s.Send("click Main/Play/Table/First/Frame/Action_Btn");
+		s.ShowUntil("Attack/IceCountText: 2");
 		s.Send("click Main/Play/Btn_Exit");
 		s.Send(Confirm);
 		string lobby = s.ShowUntil("Main/Lobby/LobbyRoom [LobbyRoomView]");
 		Assert.DoesNotContain("Main/Play", lobby);
 		Assert.Contains("SoundManager/Sounds/01_bgm_lobby [playing]", lobby);
 		Assert.Equal(1, ServerSaw("-> 0x2004"));
+		Assert.Equal("3_2_3", User(s).Data["ATTACK_ITEM"]);
+
+		s.Send("click Main/Lobby/NotChild/Menu/Btn_GameReady");
+		s.Send("click Main/Lobby/Popup_GameReady/Btn_JoinRoom");
+		Assert.Contains("Attack/IceCountText: 2", s.ShowUntil("Main/Play [PlayView]"));
 	}
 
 	// Greatseal: two numbers markable before any ball (on both cards) and 20 % more gold.
@@ -270,7 +284,7 @@ public class Issue7Tests
 [Collection("engine")]
 public class Issue7RuleTests
 {
-	static TicketDocument Card(params (int r, int c)[] matched)
+	internal static TicketDocument Card(params (int r, int c)[] matched)
 	{
 		var doc = new TicketDocument();
 		for (int r = 0; r < 5; r++)

@@ -30,8 +30,11 @@ public sealed class HostSession : IDisposable
 		if (mProcess != null) Quit();
 		lock (mLines) mLines.Clear();
 		var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = AppContext.BaseDirectory };
-		foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--data", DataFolder, "--web", Web.Url, "--game", Game.Port.ToString() })
-			if (info.ArgumentList.Count < 3 || !OwnServers) info.ArgumentList.Add(arg);
+		foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--data", DataFolder })
+			info.ArgumentList.Add(arg);
+		if (!OwnServers)
+			foreach (var arg in new[] { "--web", Web.Url, "--game", Game.Port.ToString() })
+				info.ArgumentList.Add(arg);
 		mProcess = Process.Start(info);
 		mProcess.OutputDataReceived += (s, e) => { if (e.Data != null) lock (mLines) mLines.Add(e.Data); };
 		mProcess.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (mLines) mLines.Add(e.Data); };

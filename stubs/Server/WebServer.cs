@@ -15,7 +15,8 @@ using System.Web;
 namespace Server
 {
 	// Answers one form post per ServerProcess method with {"status":0,"list":{...}} built from the
-	// per-user records, kept in memory and, where UsersFile is set, in that file. Public fields are the settings that steer the game's branches.
+	// per-user records, kept in memory and, where UsersFile is set, in that file. Public fields are the
+	// settings that steer the game's branches.
 	public class WebServer
 	{
 		public class Banner

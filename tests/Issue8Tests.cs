@@ -6,7 +6,8 @@ using Xunit;
 [Collection("host")]
 public class Issue8Tests
 {
-	// The lobby tutorial up to its last tap: step 0's button is the image one, steps 1-4 the clear one.
+	// The lobby tutorial tapped through its five steps: step 0's button is the image one, steps 1-4 the
+	// clear one, each tapped once its text shows.
 	static HostSession StartTutorial()
 	{
 		var s = new HostSession().Launch();
@@ -16,7 +17,7 @@ public class Issue8Tests
 		foreach (var text in new[] { "first press the \"Get Ready\" button", "Choose the room level.", "Choose the number of cards", "\"Enter Game Room\" button" })
 		{
 			s.ShowUntil(text);
-			if (!text.StartsWith("\"Enter")) s.Send("click TutoMain/StepUI/AlphaButton");
+			s.Send("click TutoMain/StepUI/AlphaButton");
 		}
 		return s;
 	}
@@ -25,7 +26,6 @@ public class Issue8Tests
 	public void LobbyTutorialStepsThroughToAFullRoomThenLoadsThePlayTutorial()
 	{
 		using var s = StartTutorial();
-		s.Send("click TutoMain/StepUI/AlphaButton");
 		var room = s.ShowUntil("UserInfo7/Label_Name: Player 7");
 		Assert.Contains("TutoMain/TutoLobby/GameRoom [TutoGameRoomView]", room);
 		Assert.Contains("UserInfo0/Label_Name: me", room);
@@ -39,7 +39,6 @@ public class Issue8Tests
 	public void PlayTutorialRunsToTheResultPopupSavesCheckTutoAndOpensTheLobby()
 	{
 		using var s = StartTutorial();
-		s.Send("click TutoMain/StepUI/AlphaButton");
 		s.ShowUntil("TutoPlay/StepUI/Text_0: Now let us explain how the game is played.", 30);
 		s.Send("wait 1.5");                                    // step 0's panel opens 1 s in; the scene shows its text before that
 		var steps = new[] // the button that the step before places, and what the tap on it brings

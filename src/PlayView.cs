@@ -230,7 +230,7 @@ public class PlayView : ViewBase
 			if(mIsResultSaved)
 				BackToLobby();
 			else
-				UserData.Instance.SendItem(GetPlayDocument().mDocumentItemDatas, BackToLobby);
+				UserData.Instance.SendItem(GetPlayDocument().mDocumentItemDatas, delegate { UserData.Instance.ClearPlayData(); BackToLobby(); });
 			break;
 		case (int)UPDATE_METD.SAY_NUMBER:
 			// BallMachine reads the level for the next ball's interval.
@@ -308,6 +308,11 @@ public class PlayView : ViewBase
 
 		for(int i = 0; i < mAttackNames.Length; i++)
 			transform.FindChild("Attack/" + mAttackNames[i] + "CountText").GetComponent<UILabel>().text = doc.mDocumentItemDatas2[i].ToString();
+
+		// Until this game's own save, the coins and items won or spent are kept in the prefs, so that
+		// the next login's PlayUpdateData settles a game cut off by closing the app.
+		if(!mIsResultSaved)
+			UserData.Instance.SavePlayData(doc.mDocumentCoin + doc.GetResultCoin(), doc.mDocumentItemDatas);
 	}
 
 	public void DrawUserInfo()
@@ -483,7 +488,7 @@ public class PlayView : ViewBase
 		                    user.mTicket + doc.mDocumentTicket,
 		                    user.mBingo + (doc.mIsMyBingo ? 1 : 0),
 		                    doc.mDocumentItemDatas, doc.mStampMarkDatas,
-		                    delegate { mIsResultSaved = true; });
+		                    delegate { mIsResultSaved = true; UserData.Instance.ClearPlayData(); });
 
 		ShowResultPopup();
 	}

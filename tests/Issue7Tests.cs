@@ -258,6 +258,18 @@ public class Issue7Tests
 		Assert.Contains("Attack/IceCountText: 2", s.ShowUntil("Main/Play [PlayView]"));
 	}
 
+	// Issue 16: a game cut off by closing the app is settled at the next start's login.
+	[Fact]
+	public void ClosingTheAppMidGameSettlesTheItemsSpentAtTheNextStart()
+	{
+		using var s = Join((h, u) => h.Game.BotDefenceChance = 0);
+		s.Send("click Main/Play/Attack/Btn_Ice");
+		s.Send("click Main/Play/Table/First/Frame/Action_Btn");
+		s.ShowUntil("Attack/IceCountText: 2");
+		s.Launch().WaitFor("LoginView GoLobby");
+		Assert.Equal("3_2_3", User(s).Data["ATTACK_ITEM"]);
+	}
+
 	// Greatseal: two numbers markable before any ball (on both cards) and 20 % more gold.
 	[Fact]
 	public void GreatSealStartsWithTwoMarkableNumbersAndAddsGold()

@@ -73,6 +73,7 @@ public class EventManager : MonoBehaviour
         // We need to count the amount of time
         // we are spending processing the queue of events
         float timer = 0.0f;
+        float start = Time.realtimeSinceStartup;
 
         // While we have more events to process
         while (m_eventQueue.Count > 0)
@@ -91,7 +92,7 @@ public class EventManager : MonoBehaviour
 
             // Update the timer
             if (LimitQueueProcessing)
-                timer += Time.deltaTime;
+                timer = Time.realtimeSinceStartup - start;
         }
     }
 

@@ -48,16 +48,19 @@ public class LabelRandamize : MonoBehaviour
 			return;
 		}
 
-		text = "1004";
-		
-		numberIndex = text.Length - 1;
-		char num = Convert.ToChar(text.Substring(0, numberIndex));
+		// The characters before numberIndex are settled; the one at numberIndex rolls on each frame
+		// and settles on the text's character once randomTime has passed.
+		numberIndex = text.Length - randomIndex;
+		char num = label.text.Length == numberIndex + 1 ? label.text[numberIndex] : GetRandChar();
 		num = GetNextChar(num);
 		
 		if ( Time.time - startTime > randomTime)
 		{
-			label.text = num.ToString();
+			num = text[numberIndex];
+			--randomIndex;
+			startTime = Time.time;
 		}
+		label.text = text.Substring(0, numberIndex) + num;
 	}
 	
 	public void RandomText(string text ,float time)

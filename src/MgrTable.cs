@@ -168,7 +168,7 @@ public class MgrTable : MonoBehaviour {
 	
 	public static void RemoveRow<T>(T rowData)
 	{
-		string dataType = typeof(T).Name;
+		string dataType = typeof(T).ToString();
 		
 		if(m_listTable.ContainsKey(dataType))
 		{
@@ -178,7 +178,7 @@ public class MgrTable : MonoBehaviour {
 	
 	public static void AddRow<T>(T rowData)
 	{
-		string dataType = typeof(T).Name;
+		string dataType = typeof(T).ToString();
 		
 		if(!m_listTable.ContainsKey(dataType))
 		{
@@ -194,7 +194,7 @@ public class MgrTable : MonoBehaviour {
 	
 	public static List<T> GetList<T>()
 	{
-		string dataType = typeof(T).Name;
+		string dataType = typeof(T).ToString();
 		
 		if(m_listTable.ContainsKey(dataType))
 		{

@@ -12,6 +12,7 @@ using UnityEngine;
 		/// </summary>
 		private System.Timers.Timer mSystemTimer;
 		private float mRealTime;
+		private readonly object mLock = new object();
 
 		// インスタンスへの参照
 		private static RealTimer mInstance = null;
@@ -62,12 +63,12 @@ using UnityEngine;
 		private void OnTimer(object source, System.Timers.ElapsedEventArgs e)
 	    {
 			// RealTime is seconds since Awake unless reset through the setter.
-			++mRealTime ;
+			lock(mLock) ++mRealTime ;
 	    }
 
 		public float RealTime
 		{
-			get { return mRealTime ; }
-			set { mRealTime = value ; }
+			get { lock(mLock) return mRealTime ; }
+			set { lock(mLock) mRealTime = value ; }
 		}
 	}

@@ -16,7 +16,7 @@ public class SAProb
 	{
 		if(itemFlags == null || ratio == null || ratio.Length != itemFlags.Length + 1)
 		{
-			new ArgumentNullException();
+			throw new ArgumentNullException();
 		}
 		
 		mItemFlags = itemFlags;

@@ -62,7 +62,7 @@ public class SequenceAnimation : MonoBehaviour
 	// Update is called once per frame
 	void Update () {
 	    // A sequence with a single frame never advances.
-	    if(m_Active && curAnimation.AnimationTextures.Count > 1 && UnityEngine.Application.isPlaying && FPS > 0f && curAnimation != null)
+	    if(m_Active && curAnimation != null && curAnimation.AnimationTextures.Count > 1 && UnityEngine.Application.isPlaying && FPS > 0f)
 	    {
 	    	// NGUI RealTime.deltaTime ignores timeScale, so frames keep advancing while the game
 	    	// is paused.
@@ -144,6 +144,7 @@ public class SequenceAnimation : MonoBehaviour
 		AnimationName = name;
 		
 		curAnimation = GetAnimation();
+		if(curAnimation == null) return;
 		FPS = curAnimation.FPS;
 		texture.mainTexture = curAnimation.AnimationTextures[0];
 		texture.MakePixelPerfect();	

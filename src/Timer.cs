@@ -51,11 +51,10 @@ public class Timer : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Takes a list index, not a timer id; the two only agree while no earlier timer has been
-	/// removed.
+	/// Takes the id that SetTimer returned and reloads that timer's full delay.
 	/// </summary>
 	public void ResetTimer(int timer) {
-		items[timer].currentDelay=items[timer].delay;
+		ModifyTimer(timer,null,null,null,true);
 	}
 
 	public void DeleteTimer(int timer) {
@@ -113,9 +112,12 @@ public class Timer : MonoBehaviour {
 			if(items[i].currentDelay<=0) {
 				TimerItem item=items[i];
 				item.callback();
-				// The callback may have deleted this timer or cleared the list, so items[i] is
-				// touched again only while it is still the same timer.
-				if(i<items.Count && items[i]==item) {
+				// The callback may have deleted this timer or an earlier one, so i is found again;
+				// a deleted timer leaves the next one at i.
+				int at=items.IndexOf(item);
+				if(at<0)	i--;
+				else {
+					i=at;
 					if(items[i].repeat)	items[i].currentDelay=items[i].delay;
 					else {
 						items.RemoveAt(i);

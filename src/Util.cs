@@ -88,13 +88,13 @@ public class Util
 		Hashtable sourceHashTable = (Hashtable)JSON.JsonDecode(source);
 		Hashtable targetHashTable = (Hashtable)JSON.JsonDecode(target);
 
-		foreach (DictionaryEntry entry in targetHashTable) {
-			object value = targetHashTable[entry.Key];
+		foreach (DictionaryEntry entry in sourceHashTable) {
+			object value = sourceHashTable[entry.Key];
 			targetHashTable[entry.Key] = value;
 		}
 
 		if (targetHashTable.Keys.Count <= 0) {
-			new NullReferenceException();
+			throw new NullReferenceException();
 		}
 
 		return JSON.JsonEncode(targetHashTable);
@@ -329,7 +329,7 @@ public class Util
 			if(i < bs.Length)
 				bytesToEncode[i] = (byte)bs[i];
 		}
-		return System.Text.Encoding.Default.GetString(bytesToEncode);
+		return System.Text.Encoding.UTF8.GetString(bytesToEncode);
 	}
 
 	public static string ReplaceEmoji(string str)
@@ -354,8 +354,8 @@ public class Util
 	//오늘과 다른날인가 확인.
 	public static int DiffDay(DateTime source)
 	{
-		// Compares day-of-month numbers only, so the 31st against the 1st gives 30.
-		return Math.Abs(System.DateTime.Now.Day - source.Day);
+		// Whole calendar days between the two dates, so the 31st against the next 1st gives 1.
+		return Math.Abs((System.DateTime.Now.Date - source.Date).Days);
 	}
 
 	// need bottom bar ? 

@@ -156,7 +156,7 @@ public class ViewManager : MonoBehaviour
 			}
 			else {
 				// Requesting the child that is already shown does nothing.
-				if(childName.Equals(mCurrentChildViewName)) return;
+				if(childName.Equals(mCurrentChildViewName) && parentName.Equals(mCurrentKey)) return;
 
 				mCurrentChildViewName = childName;
 				mCurrentKey = parentName;
@@ -523,7 +523,8 @@ public class ViewManager : MonoBehaviour
 		GameObject currentParent = mRootObject[mCurrentKey];
 		if(currentParent != null)
 		{
-			currentParent.SendMessage(methodName, msg);
+			Transform target = currentParent.transform.FindChild(gameObject);
+			if(target != null) target.SendMessage(methodName, msg);
 		}
 	}
 	#endregion

@@ -1,8 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// A row type for a table given as text. Global namespace: MgrTable files a table under
-// Type.ToString() and looks it up under Type.Name, which agree only here.
+// A row type for a table given as text; MgrTable files each table under Type.ToString().
 public class TsvRow
 {
 	public int id;
@@ -12,6 +11,12 @@ public class TsvRow
 	public string[] tagArray;
 
 	public void OnData() { tagArray = tags.Split('|'); }
+
+	// A nested row type, whose full name is not its short name.
+	public class Nested
+	{
+		public int id;
+	}
 }
 
 // MgrTable's tables are static, as are the engine's; keep them out of parallel runs.
@@ -33,6 +38,18 @@ public class MgrTableTests
 		Assert.Equal(new[] { 1, 3 }, MgrTable.GetList<TsvRow>("key", "gold").Select(r => r.id));
 		Assert.Equal(3, MgrTable.GetValueByFields<TsvRow>(new[] { "key", "rate" }, new[] { "gold", "2" }).id);
 		Assert.Equal(new[] { 2, 3 }, MgrTable.GetListByValues<TsvRow>("id", new[] { "3", "2" }).Select(r => r.id));
+	}
+
+	[Fact]
+	public void NestedRowTypesAreFoundAfterAddTableAndAddRow()
+	{
+		MgrTable.m_listTable.Remove(typeof(TsvRow.Nested).ToString());
+		MgrTable.AddTable<TsvRow.Nested>("id\n4\n5");
+		MgrTable.AddRow(new TsvRow.Nested { id = 6 });
+		MgrTable.AddRow(new TsvRow.Nested { id = 7 });
+
+		Assert.Equal(new[] { 4, 5, 6, 7 }, MgrTable.GetList<TsvRow.Nested>().Select(r => r.id));
+		Assert.Equal(5, MgrTable.GetValue<TsvRow.Nested>("id", "5").id);
 	}
 
 	[Fact]

@@ -5,6 +5,9 @@ public class TestView : ViewBase
 {
 	public VisibleFlag mInitial;
 	public int mClosed;
+	public object mMessage;
+
+	public void Ping(object msg) { mMessage = msg; }
 
 	public override void OnUpdate() { }
 	public override void OnUpdate(int flag, params object[] param) { }
@@ -83,5 +86,13 @@ public class ViewManagerTests
 		Assert.True(mStore.gameObject.activeSelf);
 		Assert.Equal((false, 1), (mLobbyRoom.gameObject.activeSelf, mLobbyRoom.mClosed));
 		Assert.Equal((true, 0), (mNotChild.gameObject.activeSelf, mNotChild.mClosed));
+	}
+
+	[Fact]
+	public void SendMessageGoesToTheNamedObjectUnderTheCurrentRoot()
+	{
+		mVm.ActivieView("Lobby");
+		mVm.SendMessage("NotChild", "Ping", 7);
+		Assert.Equal((7, null), (mNotChild.mMessage, mLobby.mMessage));
 	}
 }

@@ -51,13 +51,14 @@ namespace UnityEngine
         /// </summary>
         public GameObject GetGameObject(string key, string prefabPath)
         {
-            if (mMap.ContainsKey(key))
+            if (mMap.ContainsKey(key) && mMap[key] != null)
             {
                 return mMap[key];
             }
 
-            // A missing key instantiates the prefab at the origin and stores it, so later calls
-            // return the same object.
+            // A missing key, or one whose object a scene load destroyed, instantiates the prefab
+            // at the origin and stores it, so later calls return the same object.
+            mMap.Remove(key);
             AddObject(key, prefabPath);
             return mMap[key];
         }

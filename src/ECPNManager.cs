@@ -126,6 +126,7 @@ public class ECPNManager : MonoBehaviour {
         if (w.error != null)
         {
             int errorCode = -1;
+            w.Dispose();
         }
         else
         {
@@ -146,7 +147,7 @@ public class ECPNManager : MonoBehaviour {
         if (w.error != null)
         {
 
-
+            w.Dispose();
 
         }
         else
@@ -167,6 +168,7 @@ public class ECPNManager : MonoBehaviour {
         if (w.error != null)
         {
             errorCode = -1;
+            w.Dispose();
         }
         else
         {

@@ -269,6 +269,7 @@ public class GotchaPopup : MonoBehaviour
 
 				if (key.Equals(string.Empty))
 				{
+					target.SetActive (false);
 					continue;
 				}
 
@@ -396,6 +397,7 @@ public class GotchaPopup : MonoBehaviour
 				string key			= GetKey (element.Substring(0, 2));
 				if (key.Equals(string.Empty))
 				{
+					target.SetActive (false);
 					continue;
 				}
 				int amount 			= int.Parse (element.Substring(2, element.Length-2));

@@ -369,8 +369,8 @@ public class LobbyView : ViewBase, ViewEventHandler.IViewEventListener
 	{
 		ViewManager.Instance().ShowLoading(false);
 		ViewManager.Instance().ShowMessagePopup(MessageTitleType.NETWORK_ERROR, MessageButtonType.OK_CANCEL, StringTable.NETWORK_ERROR_RETRY_CANCEL_MESSAGE);
-		// Confirming the network error retries the request that failed.
-		ViewManager.Instance().SetMethod(OnConfirmReviewChance, OnCancelReviewChance);
+		// Confirming the network error retries the request that failed: state 1 (still 0 here) or the claim, state 2.
+		ViewManager.Instance().SetMethod(UserData.Instance.mReviewEventState == 0 ? (System.Action)OnConfirmReviewChance : ReviewChanceRewardPopup, OnCancelReviewChance);
 	}
 	
 	private void OnCancelReviewChance()

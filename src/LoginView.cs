@@ -236,7 +236,7 @@ public class LoginView : ViewBase, ViewEventHandler.IViewEventListener
 					this.GoMarket();
 				});
 			}
-			else if (version.Minor > appVersion.Minor)
+			else if (version.Major == appVersion.Major && version.Minor > appVersion.Minor)
 			{
 				ViewManager.Instance().ShowMessagePopup(MessageTitleType.NOTICE, MessageButtonType.OK_CANCEL, StringTable.UPGRADE_VERSION_MINOR_MESSAGE);
 				ViewManager.Instance().SetMethod(delegate

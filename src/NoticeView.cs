@@ -187,6 +187,7 @@ public class NoticeView : ViewBase
                                                     MessageButtonType.OK,
                                                     StringTable.NETWORK_ERROR_FAILED_DATA_UPDATE);
             ViewManager.Instance().SetMethod(ReConnect, ReConnect);
+            w.Dispose();
         }
         else if (!System.String.IsNullOrEmpty(w.error))
         {
@@ -194,6 +195,7 @@ public class NoticeView : ViewBase
                 MessageButtonType.OK,
                 StringTable.SERVER_NULL_ERROR);
             ViewManager.Instance().SetMethod(ReConnect, ReConnect);
+            w.Dispose();
         }
         else
         {

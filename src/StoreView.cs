@@ -470,7 +470,8 @@ public class StoreView : ViewBase
 			{
 				ViewManager.Instance().ShowLoading(false);
 				ViewManager.Instance().ShowMessagePopup(MessageTitleType.STORE, MessageButtonType.OK_CANCEL, StringTable.PURCHASE_FAILED_RETRY_MESSAGE);
-				ViewManager.Instance().SetMethod(()=>{SelectedListItem();}, ()=>{OnCancelMessage();});	
+				mReCallFunc = SelectedListItem;
+				ViewManager.Instance().SetMethod(OnConfirmMessage, OnCancelMessage);	
 			};
 			
 			UserData.Instance.SendBuyItem(currentCoin - price, buyList, buyCompleteResult, buyErrorResult);

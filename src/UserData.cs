@@ -165,7 +165,7 @@ public class UserData : MonoBehaviour
 	public string LocalFacebookId
 	{
 		get{ return PlayerPrefs.GetString("facebook_id", string.Empty); }
-		set{ PlayerPrefs.SetString("facebook_id", string.Empty); }
+		set{ PlayerPrefs.SetString("facebook_id", value); }
 	}
 
 	public bool IsGuest
@@ -859,7 +859,7 @@ public class UserData : MonoBehaviour
 			complete();
 		};
 		
-		ServerProcess.Instance.SendUpdateUserData( query, onComplete );
+		ServerProcess.Instance.SendUpdateUserData( query, onComplete, error );
 	}
 
 	// 스탬프 업데이트
@@ -983,6 +983,7 @@ public class UserData : MonoBehaviour
 		System.Action onComplete = delegate {
 			mCoin = coin;
 			mTicket = ticketData.ticket;
+			mHeartRegenAt = ticketData.regenAt;
 			complete();
 		};
 

@@ -55,6 +55,7 @@ public class UserProfileUpdater : MonoBehaviour
 		while(mRequestQue.Count > 0)
 		{
             UserProfileInfo u = (UserProfileInfo)mRequestQue.Dequeue();
+            mUserProfileList.Remove(u);
 
             if(mDownloads.ContainsKey(u.itemIndex))
             {
@@ -97,6 +98,7 @@ public class UserProfileUpdater : MonoBehaviour
         {
             info.texture.mainTexture = null;
             info.texture.gameObject.SetActive(false);
+            w.Dispose();
             yield break;
         }
 
@@ -120,6 +122,7 @@ public class UserProfileUpdater : MonoBehaviour
                 info.texture.mainTexture = w.texture;
             }
         }
+        w.Dispose();
     }
 
 	public void Dispose()

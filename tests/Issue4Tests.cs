@@ -215,9 +215,12 @@ public class Issue4Tests
 	}
 
 	// A won bingo (the auto-marking stamp marks every called ball; the bots don't call) sets the check
-	// flag; back in the lobby the review popup opens the market, and coming back gives the reward.
-	[Fact]
-	public void ReviewForRewardAfterAWonBingo()
+	// flag; back in the lobby the review popup opens the market, and coming back gives the reward
+	// (also when the claim fails once and the network error's retry sends it again).
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ReviewForRewardAfterAWonBingo(bool claimFailsOnce)
 	{
 		Server.WebServer.User user = null;
 		using var s = Lobby((h, u) =>
@@ -243,7 +246,14 @@ public class Issue4Tests
 		s.ShowUntil("MessageText: Write a review and get 500 gold as a present");
 		s.Send(Confirm);
 		s.WaitFor("OpenURL: market://");
+		Issue5Tests.ServerFails(s, claimFailsOnce);
 		s.Send("send Main/Lobby OnApplicationFocus true");
+		if (claimFailsOnce)
+		{
+			s.ShowUntil("MessageText: The network is unstable. Reconnecting.");
+			Issue5Tests.ServerFails(s, false);
+			s.Send(Confirm);
+		}
 		s.ShowUntil("MessageText: You wrote a review and got the reward");
 		Assert.Equal("2", user.Data["EXT_INFO"]);
 		s.Send(Confirm);

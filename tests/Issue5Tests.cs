@@ -56,6 +56,9 @@ public class Issue5Tests
 
 	static void NoErrors(HostSession s) => Assert.DoesNotContain("Error:", s.Output);
 
+	// While on, the web server stand-in answers every request with an error (it can't save its players: its file is a folder).
+	internal static void ServerFails(HostSession s, bool on) => s.Web.UsersFile = on ? s.DataFolder : null;
+
 	[Fact]
 	public void ItemBoughtWithCoinsThenStoreClosedBackToLobbyRoom()
 	{
@@ -117,11 +120,26 @@ public class Issue5Tests
 		Assert.Equal((300L, "5_3_3"), (Player(s.Web).Coin, Player(s.Web).Data["ATTACK_ITEM"]));
 		screen = Play(s, "click " + Gotcha + "/frame/button_product");
 		Assert.Contains("product/items/item_2/sprite_reward (reward_icon_small_tornado)", screen);
+		Assert.Contains("product/items/item_6/sprite_reward (reward_icon_small_blackwood_stamp)", screen);
 		Assert.DoesNotContain("/product/", Play(s, "click " + Gotcha + "/frame/button_product"));
 		screen = Play(s, "click " + Gotcha + "/frame/button_close");
 		Assert.DoesNotContain(Gotcha, screen);
 		Assert.Contains("UserInfo/Coin: 300", screen);
 		NoErrors(s);
+	}
+
+	// A purchase that failed and is not tried again leaves no item chosen: the next tap buys its own item.
+	[Fact]
+	public void TheItemTappedAfterACancelledRetryIsTheOneBought()
+	{
+		using var s = Lobby();
+		ServerFails(s, true);
+		Play(s, "click Main/Lobby/NotChild/Menu/Btn_Store", BuyTornado, Ok);
+		s.ShowUntil("MessageText: Try again?");
+		ServerFails(s, false);
+		Play(s, "click ViewManager/MessageBox/CancelButton", BuyTornado.Replace("(Clone)", "(Clone)#1"), Ok);
+		Assert.Contains("UserInfo/Coin: 235", s.ShowUntil("MessageText: Purchase complete"));
+		Assert.Equal((235L, "3_4_3"), (Player(s.Web).Coin, Player(s.Web).Data["ATTACK_ITEM"]));
 	}
 
 	// Rules

@@ -295,7 +295,7 @@ namespace GameData
                 RewardSmallTextureNames["i_s_0"] = "reward_icon_small_wood_stamp";
                 // Key order in both tables must stay the same as the reward type strings, since
                 // lookups are by these exact keys.
-                RewardSmallTextureNames["i_s_1"] = "reward_icon_small_blockwood_stamp";
+                RewardSmallTextureNames["i_s_1"] = "reward_icon_small_blackwood_stamp";
                 RewardSmallTextureNames["i_s_2"] = "reward_icon_small_ivory_stamp";
                 RewardSmallTextureNames["i_s_3"] = "reward_icon_small_stone_stamp";
                 RewardSmallTextureNames["i_s_4"] = "reward_icon_small_waxseal_stamp";

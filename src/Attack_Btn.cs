@@ -97,6 +97,11 @@ public class Attack_Btn : MonoBehaviour {
 		mProgress.value = 1.0f;
 		
 		mPsAnimation.Reset();
+		// An ice attack still running is replaced here, so its overlay goes with it.
+		if (mAttackType == 1)
+		{
+			gameObject.transform.FindChild("IceAttack").gameObject.SetActive(false);
+		}
 		mAttackType = type;
 		// Start time and duration feed OnAttackTimer and IsAttacking, so both must be set before
 		// the ready animation ends.

@@ -228,8 +228,9 @@ public class GameRoomView : ViewBase, ViewEventHandler.IViewEventListener
             case 100:
 
                 // A real join only bumps the displayed count when the time-based estimate has not
-                // already shown this player, so real and simulated arrivals are not counted twice.
-                if (GetPlayerCountAtTime() < (mCurrentPlayerCount + 1))
+                // already shown this player, so real and simulated arrivals are not counted twice,
+                // and never past the room's size.
+                if (GetPlayerCountAtTime() < (mCurrentPlayerCount + 1) && mCurrentPlayerCount < GameDataHandler.instance.mPlayerInfo.mPlayerCount)
                 {
                      SetMessage(
                         string.Format(StringTable.GAMEROOM_WAITING_WORDS, ++mCurrentPlayerCount));

@@ -21,7 +21,10 @@ internal class MarkDisplay : MonoBehaviour
 
 	private void Awake()
 	{
-		this.mGameObjects = new List<GameObject>();
+		if (this.mGameObjects == null)
+		{
+			this.mGameObjects = new List<GameObject>();
+		}
 		this.mMarkPoint = Resources.Load("Prefabs/MarkPoint");
 	}
 
@@ -62,15 +65,20 @@ internal class MarkDisplay : MonoBehaviour
 		}
 		float x = (float)(num + 9 * col);
 		float y = (float)(num2 - 9 * row);
-		// Loads the prefab again if this runs before Awake has loaded it.
+		// Loads the prefab and makes the list if this runs before Awake has done so; Awake then
+		// keeps the list.
 		if (this.mMarkPoint == null)
 		{
 			this.mMarkPoint = Resources.Load("Prefabs/MarkPoint");
 		}
+		if (this.mGameObjects == null)
+		{
+			this.mGameObjects = new List<GameObject>();
+		}
 		GameObject gameObject = UnityEngine.Object.Instantiate(this.mMarkPoint, base.transform.position, Quaternion.identity) as GameObject;
 		gameObject.transform.parent = base.transform;
 		gameObject.transform.localPosition = new Vector3(x, y, (float)num3);
-		gameObject.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+		gameObject.transform.localRotation = Quaternion.identity;
 		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		this.mGameObjects.Add(gameObject);
 	}

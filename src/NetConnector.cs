@@ -206,7 +206,8 @@ public class NetConnector : MonoBehaviour
 		// heartbeat uses.
 		while( m_PacketBuffer.Count > 0 )
 		{
-			byte[] buffer = m_PacketBuffer.Dequeue( );
+			byte[] buffer;
+			lock( m_PacketBuffer ) buffer = m_PacketBuffer.Dequeue( );
 			ProcessCommands( buffer );	
 			mLastReceiveMsgTime = Time.time;
 		}
@@ -241,13 +242,13 @@ public class NetConnector : MonoBehaviour
 		m_fAckWaitTime = 0f;
 
 		m_uiNetID = uint.MaxValue;
-		m_PacketBuffer.Clear( );
+		lock( m_PacketBuffer ) m_PacketBuffer.Clear( );
 		m_CheckAfterSendPacketBuffer = null;
 
 		m_bLogin = false;
 
 		// 3G 이동시 패킷이 옆으로 새는 경우를 대비한 처리
-		m_iTailMsgByte = m_iCurMsgByte = 0;
+		lock( m_PacketBuffer ) m_iTailMsgByte = m_iCurMsgByte = 0;
 
 		if( client != null )
 		{
@@ -299,10 +300,10 @@ public class NetConnector : MonoBehaviour
 		m_fAckWaitTime = 0f;
 
 		// 3G 이동시 패킷이 옆으로 새는 경우를 대비한 처리
-		m_iTailMsgByte = m_iCurMsgByte = 0;
+		lock( m_PacketBuffer ) m_iTailMsgByte = m_iCurMsgByte = 0;
 
 		m_uiNetID = uint.MaxValue;
-		m_PacketBuffer.Clear( );
+		lock( m_PacketBuffer ) m_PacketBuffer.Clear( );
 		m_CheckAfterSendPacketBuffer = null;
 
 
@@ -341,7 +342,7 @@ public class NetConnector : MonoBehaviour
 
 			client.SendTimeout = 3000;
 
-			// Cleared first because DoRead stops parsing at the first zero byte.
+			// Cleared first; DoRead parses only the bytes each read returns.
 			Array.Clear( readBuffer, 0, readBuffer.Length );
 			client.GetStream( ).BeginRead( readBuffer, 0, 2800, new AsyncCallback( DoRead ), null );
 
@@ -384,21 +385,28 @@ public class NetConnector : MonoBehaviour
 			}
 
 			int idx = 0;
-			// Parsing stops at the first zero byte, which is why readBuffer is cleared before
-			// every BeginRead. A packet whose leading size byte is zero ends the loop for this
-			// read.
-			while( idx < readBuffer.Length && readBuffer[ idx ] != 0 )
+			// Parsing runs over the bytes this read returned, whatever their values; the
+			// callback thread and the main thread share the queue and the counters under its lock.
+			lock( m_PacketBuffer )
+			while( idx < readBuffer.Length && BytesRead > 0 )
 			{
 				// A tail count of zero means no packet is half-received, so the bytes at idx begin
-				// a new packet with a 2-byte length prefix. Otherwise they continue the packet
-				// held in completeBuffer at offset m_iCurMsgByte.
+				// a new packet with a 2-byte length prefix (m_iCurMsgByte is 1 when the last read
+				// ended after its first byte, kept in completeBuffer[0]). Otherwise they continue
+				// the packet held in completeBuffer at offset m_iCurMsgByte.
 				if( m_iTailMsgByte == 0 )
 				{
-					completeBuffer = new byte[ 2800 ];
-					m_iCurMsgByte = 0;
+					if( m_iCurMsgByte == 0 )
+						completeBuffer = new byte[ 2800 ];
+					if( m_iCurMsgByte + BytesRead < 2 )
+					{
+						completeBuffer[ 0 ] = readBuffer[ idx ];
+						m_iCurMsgByte = 1;
+						break;
+					}
 
 					// 패킷 사이즈 체크
-					byte[] arrPacketSize = new byte[ 2 ]; Buffer.BlockCopy( readBuffer, idx, arrPacketSize, 0, 2 );
+					byte[] arrPacketSize = new byte[ 2 ]; Buffer.BlockCopy( completeBuffer, 0, arrPacketSize, 0, m_iCurMsgByte ); Buffer.BlockCopy( readBuffer, idx, arrPacketSize, m_iCurMsgByte, 2 - m_iCurMsgByte );
 					int i = 0; ushort usPacketSize = PacketIncDec.decPacket_ushort( ref arrPacketSize, ref i );
 					// The size counts the 2-byte prefix itself and may not exceed the 2800-byte
 					// packet buffer. A size outside 2..2800 cannot be framed, so the connection is
@@ -410,6 +418,13 @@ public class NetConnector : MonoBehaviour
 						m_bSetCloseSocket = true;
 						m_Error = (int)ERROR_CODE.READ_ERR;
 						return;
+					}
+
+					// With its first byte kept from the last read, the rest is taken as a continuation.
+					if( m_iCurMsgByte == 1 )
+					{
+						m_iTailMsgByte = usPacketSize - 1;
+						continue;
 					}
 
 					// BytesRead is reduced as packets are consumed, so from here on it means the
@@ -1090,9 +1105,10 @@ public class NetConnector : MonoBehaviour
 		{
 			PlayDocument doc = ViewManager.Instance().GetDocument<PlayDocument>("Play");
 
-			if(!doc.mIsBingoResult)
+			if(doc != null && !doc.mIsBingoResult)
 			{
 			Table view = ViewManager.Instance().GetChidVView("Table") as Table;
+			if(view != null)
 			view.OnLeaveUser(s2c.m_uiLeaveNetID);
 			}
 		}

@@ -170,6 +170,7 @@ public class PlayDocument : DocumentBase
         mResultCoin = 0;
         mIsMyBingo = false;
         mBonusPer = 0f;
+        mDoubleBingo = false;
         mDocumentCoin = 0;
         mDocumentTicket = 0;
 
@@ -247,7 +248,7 @@ public class PlayDocument : DocumentBase
                 // into 176.
                 if (int.Parse(StampData.activeTypeArray[i]) == 3)
                 {
-                    mResultCoin = mResultCoin + (long)(mResultCoin * (float.Parse(StampData.activeValueArray[i])));
+                    mResultCoin = mResultCoin + (long)(mResultCoin * (float.Parse(StampData.activeValueArray[i], System.Globalization.CultureInfo.InvariantCulture)));
                 }
             }
         }
@@ -277,7 +278,7 @@ public class PlayDocument : DocumentBase
             {
                 if (int.Parse(StampData.activeTypeArray[i]) == 3)
                 {
-                    mResultCoin = mResultCoin + (long)(mResultCoin * (float.Parse(StampData.activeValueArray[i])));
+                    mResultCoin = mResultCoin + (long)(mResultCoin * (float.Parse(StampData.activeValueArray[i], System.Globalization.CultureInfo.InvariantCulture)));
                 }
             }
         }

@@ -129,9 +129,10 @@ public class Table : ViewBase
 					//프로필 더미이미지 출력( 왼쪽상단 프로필 과 동일처리 )
 					UITexture pictureTexture = base.transform.FindChild(mUserCardNames[i]+"/Frame/Picture").GetComponent<UITexture>();
 					// Full UV and no texture first, so a reused card does not keep the previous
-					// player's picture.
+					// player's picture; CloseView hid the picture, so it is shown again.
 					pictureTexture.uvRect = new Rect(0,0,1,1);
 					pictureTexture.mainTexture = null;
+					pictureTexture.gameObject.SetActive(true);
 					
 					//ㅣ프로필 사진 국기 설정
 					UISprite nationalSprite = base.transform.FindChild(mUserCardNames[i]+"/Frame/NationalFlag").GetComponent<UISprite>();

@@ -442,7 +442,9 @@ public class Ticket : MonoBehaviour {
 
 				_cell.transform.FindChild("number").GetComponent<UILabel>().text = _cellString;
 
-				_cell.onClick.Add(new EventDelegate(this, "OnEvent" + i + j));
+				// Awake has bound every cell but the free centre; a second binding would toggle twice.
+				if (_cell.onClick.Count == 0 && (i != 2 || j != 2))
+					_cell.onClick.Add(new EventDelegate(this, "OnEvent" + i + j));
 
 				TicketDocument.CellProperties _cellProperties = null;
 
@@ -617,7 +619,7 @@ public class Ticket : MonoBehaviour {
 		columnString = columnString.ToUpper();
 
 		if (columnString.Equals("B")) {
-			return GetRandomNumber(0, 15).ToString();
+			return GetRandomNumber(1, 15).ToString();
 		} else if (columnString.Equals("I")) {
 			return GetRandomNumber(16, 30).ToString();
 		} else if (columnString.Equals("N")) {
@@ -631,13 +633,14 @@ public class Ticket : MonoBehaviour {
 		return null;
 	}
 
-	private int GetRandomNumber (int max, int min) {
+	private int GetRandomNumber (int min, int max) {
 
 		int _number;
 
 		while(true) {
 
-			_number = Random.Range(min, max);
+			// Range(int, int) excludes its upper bound, so max + 1 keeps the column's last number.
+			_number = Random.Range(min, max + 1);
 
 			if (!mGeneratedRandomNumber.ContainsKey(_number.ToString())) {
 
@@ -914,6 +917,9 @@ public class Ticket : MonoBehaviour {
 
 	private IEnumerator onMarking (float time, GameObject back) {
 
+		// Taken now: a second stamp within the delay sets mTextObject to its own cell.
+		GameObject textObject = mTextObject;
+
 		yield return new WaitForSeconds(time);
 
 		UISprite ss = back.GetComponent(typeof(UISprite)) as UISprite;
@@ -921,7 +927,7 @@ public class Ticket : MonoBehaviour {
 		// The blackout stamp relies on mTextObject, which ChangeStateCell sets just before it
 		// starts the animation.
 		if (mMyStampTableData.index == 4) {
-			UILabel tl_t = mTextObject.GetComponent<UILabel>();
+			UILabel tl_t = textObject.GetComponent<UILabel>();
 			tl_t.color = Color.white;
 			tl_t.alpha = 1f;
 			// Kept so that OnClose can turn these labels back to black.

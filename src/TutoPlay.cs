@@ -722,7 +722,7 @@ public class TutoPlay : MonoBehaviour
 		StepRoot.gameObject.SetActive(true);
 
 
-		mBack_Cover.GetComponent<UISprite>().alpha = 5.0f;
+		mBack_Cover.GetComponent<UISprite>().alpha = 0.5f;
 
 
 		// WinkleBingo indexes exactly four entries, so this list must hold at least four.

@@ -165,7 +165,7 @@ public class UserInfoItem : MonoBehaviour
 	
 	private void SetCard(int card)
 	{
-		// Card values other than 1 and 2 keep the previous sprite name.
+		// Card values other than 1 and 2 show no card, as after Reset.
 		switch(card)
 		{
 		case 1:
@@ -173,6 +173,9 @@ public class UserInfoItem : MonoBehaviour
 			break;
 		case 2:
 			mCard.spriteName = "06[gameroom]_04_card_2_userinfo";
+			break;
+		default:
+			mCard.spriteName = string.Empty;
 			break;
 		}
 

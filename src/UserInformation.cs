@@ -218,7 +218,7 @@ public class CPeerInfo : System.IEquatable<CPeerInfo>, System.IComparable
         if (obj is CPeerInfo)
         {
             CPeerInfo Peer = obj as CPeerInfo;
-            return this.m_uiNetID > Peer.m_uiNetID ? 1 : -1 ;
+            return this.m_uiNetID.CompareTo(Peer.m_uiNetID);
         }
         throw new System.ArgumentException("Object is not a CPeerInfo");
     }

@@ -279,6 +279,36 @@ public class Issue6NetConnectorRules : IDisposable, ViewEventHandler.IViewEventL
 		Assert.False(mNet.IsWaitingAck());
 	}
 
+	// SESSION_READY padded to a size (the client only reads the net id from it).
+	static byte[] Ready(uint netId, int size) { return Frame(SessionReady, I32((int)netId), new byte[size - 8]); }
+
+	[Fact]
+	public void FramesWhoseSizeOrSplitRestBeginsWithAZeroByteAreHandled()
+	{
+		mNet.SendDataCheckConnect(new MSG_C2S_CHECK_CONNECTION());
+		var s = Accept();
+		Write(s, Ready(1, 256));                          // the size 256 goes out as 00 01
+		Until(() => mNet.m_uiNetID == 1);
+		byte[] ready = Ready(0x7D, 8);                    // the body's first byte is 0x7D ^ 0x7D = 0
+		Write(s, ready.Take(4).ToArray());
+		Until(() => mNet.m_iTailMsgByte == 4);
+		Write(s, ready.Skip(4).ToArray());
+		Until(() => mNet.m_uiNetID == 0x7D);
+	}
+
+	[Fact]
+	public void AFrameWhoseSizeIsSplitAfterItsFirstByteIsHandled()
+	{
+		mNet.SendDataCheckConnect(new MSG_C2S_CHECK_CONNECTION());
+		var s = Accept();
+		byte[] ready = Ready(3, 264);                     // the size 264 goes out as 08 01
+		Write(s, ready.Take(1).ToArray());
+		Until(() => mNet.m_iCurMsgByte == 1);
+		Write(s, ready.Skip(1).ToArray(), Ready(4, 8));
+		Until(() => mNet.m_uiNetID == 4);
+		Assert.True(mNet.IsConnected());
+	}
+
 	[Fact]
 	public void ReadyGameWaitsTenSecondsForStartGameThenClosesTheLine()
 	{

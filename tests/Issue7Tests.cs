@@ -366,4 +366,16 @@ public class Issue7RuleTests
 		Assert.Equal(116, Prize(false, 2, 0, 0));    // a third of 350 at level 2
 		Assert.Equal(30, Prize(false, 0, 0, 2));     // the gold bonus counts on a consolation too
 	}
+
+	[Fact]
+	public void TheGoldBonusReadsTheSameOnADeviceWithADecimalComma()
+	{
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			Assert.Equal(55, Prize(true, 0, 0, 5));      // cloud: +0.1 gold
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
 }

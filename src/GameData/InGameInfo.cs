@@ -123,7 +123,7 @@ namespace GameData {
         {
             foreach (FakeTextureData data in this.mFakeTextureDatas)
             {
-                if (uv.Equals(data.uv))
+                if (uv.uv.Equals(data.uv))
                 {
                     return true;
                 }
@@ -181,10 +181,10 @@ namespace GameData {
             {
                 for (int i = 0; i < sValue.activeTypeArray.Length; i++)
                 {
-                    // activeValueArray must be at least as long as activeTypeArray. float.Parse
-                    // uses the current culture's decimal separator.
+                    // activeValueArray must be at least as long as activeTypeArray. The table's
+                    // values use a decimal point whatever the device's culture.
                     if (int.Parse(sValue.activeTypeArray[i]) == (int)ability)
-                        result += float.Parse(sValue.activeValueArray[i]);
+                        result += float.Parse(sValue.activeValueArray[i], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             #endregion Check Ability

@@ -28,7 +28,7 @@ public class Issue22Tests
 			user.mHeartRegenAt = ServerTime - 1300;
 			bool done = false;
 			user.SendBuyTicket(100, 2, () => done = true, null);
-			for (int i = 0; i < 100 && !done; i++) Program.Frames(0.05f);
+			Issue3Rules.FramesUntil(() => done);
 			Assert.True(done);
 			Assert.Equal(4, user.mTicket);
 			Assert.Equal(4, user.RecountingTicket(user.mTicket).ticket);

@@ -10,18 +10,13 @@ public class Issue23Tests
 {
 	public Issue23Tests() { Runtime.Reset(); }
 
-	static void FramesUntil(System.Func<bool> done)
-	{
-		for (int i = 0; i < 1000 && !done(); i++) Runtime.Frame();
-	}
-
 	[Fact]
 	public void RandomLabelRollsToTheGivenTextAndRemovesItself()
 	{
 		GameObject go = new GameObject("Score");
 		UILabel label = go.AddComponent<UILabel>();
 		LabelRandamize rand = LabelRandamize.MakeRandomLabel(go, "2750", 0f);
-		FramesUntil(() => rand == null);
+		Issue3Rules.FramesUntil(() => rand == null);
 		Assert.True(rand == null);                       // removed itself
 		Assert.Equal("2750", label.text);
 	}
@@ -35,7 +30,7 @@ public class Issue23Tests
 		int fired = 0;
 		int late = timer.SetTimer(() => { fired++; timer.DeleteTimer(early); }, 0f, false);
 		int kept = timer.SetTimer(() => { }, 1000f, true);
-		FramesUntil(() => !timer.HasTimer(late));
+		Issue3Rules.FramesUntil(() => !timer.HasTimer(late));
 		Runtime.Frame();
 		Assert.Equal(1, fired);                           // a one-shot fires once, then is removed
 		Assert.False(timer.HasTimer(early));

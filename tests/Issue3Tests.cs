@@ -112,7 +112,8 @@ public class Issue3Tests
 [Collection("engine")]
 public class Issue3Rules
 {
-	static void FramesUntil(Func<bool> done)
+	// Runs the engine's frames until done, for at most 5 s.
+	internal static void FramesUntil(Func<bool> done)
 	{
 		for (int i = 0; i < 100 && !done(); i++) Program.Frames(0.05f);
 	}
